@@ -306,7 +306,7 @@ public class SquishASmooshyGameController : MiniGameController
         isRunning = false;
     }
 
-    public void Restart()
+    public override void Restart()
     {
         RemoveMiniGameCompleteScreen();
         finalScoreText.gameObject.SetActive(false);

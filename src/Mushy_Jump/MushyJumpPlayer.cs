@@ -134,7 +134,7 @@ public class MushyJumpPlayer : MonoBehaviour
 
         if (gc)
         {
-            gc.OpenGameOverScreen();
+            gc.GameOver();
         }
         return false;
     }

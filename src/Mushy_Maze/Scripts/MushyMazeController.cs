@@ -128,7 +128,7 @@ public class MushyMazeController : MiniGameController
         OpenGameOverScreen();
     }
 
-    public void Restart()
+    public override void Restart()
     {
         Destroy(player);
         Destroy(objective);

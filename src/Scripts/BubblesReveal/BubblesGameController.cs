@@ -788,7 +788,7 @@ public class BubblesGameController : MiniGameController
         OpenGameOverScreen();
     }
 
-    public void Restart()
+    public override void Restart()
     {
         RemoveMiniGameCompleteScreen();
         StartNewGame();

@@ -103,7 +103,7 @@ public class MushyJumpGameController : MiniGameController
         OpenGameOverScreen();
     }
 
-    public new void Restart()
+    public override void Restart()
     {
         RemoveMiniGameCompleteScreen();
         textTapToStart.SetActive(true);

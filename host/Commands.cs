@@ -1,0 +1,68 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+namespace SmooshyHost
+{
+    // Reads one command a line from standard input (see README) and carries it out.
+    public static class Commands
+    {
+        public static void Run(TextReader input, TextWriter output)
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                if (line == "quit")
+                    break;
+                output.WriteLine("> " + line);
+                try
+                {
+                    Execute(line, output);
+                }
+                catch (Exception e)
+                {
+                    output.WriteLine("error: " + e);
+                }
+            }
+        }
+
+        private static float F(string s)
+        {
+            return float.Parse(s, CultureInfo.InvariantCulture);
+        }
+
+        public static void Execute(string line, TextWriter output)
+        {
+            string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            switch (a[0])
+            {
+                case "load": Game.Load(a[1]); break;
+                case "frames": Game.Frames(int.Parse(a[1])); break;
+                case "wait": Game.Wait(F(a[1])); break;
+                case "press":
+                    if (!Game.Press(a[1]))
+                        output.WriteLine("no active button named " + a[1]);
+                    break;
+                case "tap": Game.Tap(new Vector3(F(a[1]), F(a[2]), 0f)); break;
+                case "drag": Game.Drag(new Vector3(F(a[1]), F(a[2]), 0f), new Vector3(F(a[3]), F(a[4]), 0f)); break;
+                case "type":
+                    if (!Game.Type(a[1], line.Substring(line.IndexOf(a[1], 5) + a[1].Length).Trim()))
+                        output.WriteLine("no active input field named " + a[1]);
+                    break;
+                case "show":
+                    foreach (string shown in Game.Show())
+                        output.WriteLine(shown);
+                    break;
+                case "prefs":
+                    foreach (string pref in PlayerPrefs.Describe())
+                        output.WriteLine(pref);
+                    break;
+                default: output.WriteLine("unknown command: " + a[0]); break;
+            }
+        }
+    }
+}

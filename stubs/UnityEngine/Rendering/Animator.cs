@@ -1,0 +1,86 @@
+// Stand-in for Unity's Animator, AnimatorStateInfo, AnimatorClipInfo and AnimationClip: keeps the current state and its time; nothing moves.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        public float length { get; internal set; } = 1f;
+    }
+
+    public struct AnimatorClipInfo
+    {
+        internal AnimationClip m_Clip;
+        public AnimationClip clip => m_Clip;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_Name;
+        internal float m_NormalizedTime, m_Length;
+
+        public bool IsName(string name) => m_Name != null && (name == m_Name || name == "Base Layer." + m_Name);
+        public float normalizedTime => m_NormalizedTime;
+        public float length => m_Length;
+    }
+
+    public class Animator : Behaviour
+    {
+        // For the host: the state entered when the animator is first used, if nothing was played before.
+        public string defaultState;
+
+        private string m_State;
+        private float m_NormalizedTime;
+        private Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
+
+        // For the host's `show`.
+        public string CurrentStateName { get { EnterDefaultState(); return m_State; } }
+
+        // For the host: the length of the clip a state plays (default 1 s).
+        public void SetClipLength(string state, float seconds) { Clip(state).length = seconds; }
+
+        private AnimationClip Clip(string state)
+        {
+            if (!m_Clips.TryGetValue(state, out AnimationClip c)) m_Clips[state] = c = new AnimationClip { name = state };
+            return c;
+        }
+
+        private void EnterDefaultState()
+        {
+            if (m_State == null && !string.IsNullOrEmpty(defaultState)) { m_State = defaultState; m_NormalizedTime = 0f; }
+        }
+
+        // As Unity: without a normalized time, playing the current state again goes on from where it is; another state starts at 0.
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            EnterDefaultState();
+            if (!float.IsNegativeInfinity(normalizedTime)) m_NormalizedTime = normalizedTime;
+            else if (stateName != m_State) m_NormalizedTime = 0f;
+            m_State = stateName;
+        }
+
+        // The stand-in has no blending: the state changes at once.
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
+        {
+            Play(stateName, layer, normalizedTimeOffset);
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            EnterDefaultState();
+            return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = m_NormalizedTime, m_Length = m_State == null ? 0f : Clip(m_State).length };
+        }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            EnterDefaultState();
+            return m_State == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { m_Clip = Clip(m_State) } };
+        }
+
+        internal override void EngineFrame(float deltaTime)
+        {
+            EnterDefaultState();
+            if (m_State != null) m_NormalizedTime += deltaTime / Mathf.Max(Clip(m_State).length, 0.0001f);
+        }
+    }
+}
