@@ -28,6 +28,7 @@ namespace SmooshyHost
                     output.WriteLine("error: " + e);
                 }
             }
+            Game.Quit();
         }
 
         private static float F(string s)
@@ -47,8 +48,14 @@ namespace SmooshyHost
                     if (!Game.Press(a[1]))
                         output.WriteLine("no active button named " + a[1]);
                     break;
+                case "hold":
+                case "release":
+                    if (!Game.Hold(a[1], a[0] == "hold"))
+                        output.WriteLine("no active control named " + a[1]);
+                    break;
                 case "tap": Game.Tap(new Vector3(F(a[1]), F(a[2]), 0f)); break;
                 case "drag": Game.Drag(new Vector3(F(a[1]), F(a[2]), 0f), new Vector3(F(a[3]), F(a[4]), 0f)); break;
+                case "pinch": Game.Pinch(new Vector3(F(a[1]), F(a[2]), 0f), F(a[3]), F(a[4])); break;
                 case "type":
                     if (!Game.Type(a[1], line.Substring(line.IndexOf(a[1], 5) + a[1].Length).Trim()))
                         output.WriteLine("no active input field named " + a[1]);
@@ -61,6 +68,15 @@ namespace SmooshyHost
                     foreach (string pref in PlayerPrefs.Describe())
                         output.WriteLine(pref);
                     break;
+                case "plane":
+                    if (!Game.Plane(new Vector3(F(a[1]), F(a[2]), F(a[3])), new Vector2(F(a[4]), F(a[5]))))
+                        output.WriteLine("no plane: no AR session detecting planes");
+                    break;
+                case "face":
+                    if (!Game.Face(a[1]))
+                        output.WriteLine("no face tracking here");
+                    break;
+                case "aim": Game.Aim(new Vector3(F(a[1]), F(a[2]), F(a[3])), new Vector3(F(a[4]), F(a[5]), F(a[6]))); break;
                 default: output.WriteLine("unknown command: " + a[0]); break;
             }
         }

@@ -75,6 +75,43 @@ namespace SmooshyHost
             Frames(1);
         }
 
+        // Holds (or lets go of) a control that the scene wires with an EventTrigger: its PointerDown (or PointerUp) entries run.
+        public static bool Hold(string name, bool down)
+        {
+            UnityEngine.EventSystems.EventTrigger trigger = Engine.AllGameObjects()
+                .Where(go => go.name == name && go.activeInHierarchy)
+                .Select(go => go.GetComponent<UnityEngine.EventSystems.EventTrigger>())
+                .LastOrDefault(t => t != null && t.enabled);
+            if (trigger == null)
+                return false;
+            var type = down ? UnityEngine.EventSystems.EventTriggerType.PointerDown : UnityEngine.EventSystems.EventTriggerType.PointerUp;
+            foreach (var entry in trigger.triggers.Where(e => e.eventID == type))
+                entry.callback.Invoke();
+            Frames(1);
+            return true;
+        }
+
+        // Two fingers on either side of a world point, moving from one distance apart to another (world units), then lifted.
+        public static void Pinch(Vector3 centre, float from, float to, int steps = 10)
+        {
+            Camera camera = Camera.main;
+            for (int i = 0; i <= steps; i++)
+            {
+                Vector3 half = new Vector3(Mathf.Lerp(from, to, (float)i / steps) / 2f, 0f, 0f);
+                Input.SetTouches(camera.WorldToScreenPoint(centre - half), camera.WorldToScreenPoint(centre + half));
+                Frames(1);
+            }
+            Input.SetTouches();
+            Frames(2);
+        }
+
+        // The app closes: every active object gets OnApplicationQuit, as Unity sends it.
+        public static void Quit()
+        {
+            foreach (GameObject go in Engine.AllGameObjects().Where(g => g.activeInHierarchy))
+                go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+        }
+
         public static bool Type(string name, string text)
         {
             GameObject go = Find(name);
@@ -84,6 +121,36 @@ namespace SmooshyHost
             field.text = text;
             Frames(1);
             return true;
+        }
+
+        // The AR session reports a horizontal plane (tagged "ARPlane", collider on layer 10) while it detects planes.
+        public static bool Plane(Vector3 center, Vector2 size)
+        {
+            MyUnityARCameraManager session = UnityEngine.Object.FindObjectOfType<MyUnityARCameraManager>();
+            bool found = session != null && session.DetectPlane(center, size) != null;
+            Frames(1);
+            return found;
+        }
+
+        // The face the AR selfie's face tracking sees: tongue, smile, frown or none.
+        public static bool Face(string expression)
+        {
+            if (MyUnityARFaceMeshManager.instance == null)
+                return false;
+            ExpressionDetector face = MyUnityARFaceMeshManager.instance.GetExpressionDetector();
+            face.isTongue = expression == "tongue";
+            face.isSmile = expression == "smile";
+            face.isFrown = expression == "frown";
+            Frames(1);
+            return true;
+        }
+
+        // The player holds the phone (the AR camera) at a point, looking at another.
+        public static void Aim(Vector3 position, Vector3 lookAt)
+        {
+            Camera.main.transform.position = position;
+            Camera.main.transform.LookAt(lookAt);
+            Frames(1);
         }
 
         public static IEnumerable<string> Show()

@@ -107,6 +107,14 @@ namespace SmooshyHost
             return component;
         }
 
+        // The same for a field that holds a Transform: an empty object named after the field.
+        public static Transform Holder(Component owner, string field, Transform parent = null, bool active = true)
+        {
+            Transform holder = Obj(field, parent ?? owner.transform, null, active).transform;
+            Set(owner, field, holder);
+            return holder;
+        }
+
         public static TextMeshProUGUI Label(string name, Transform parent, string text = "")
         {
             GameObject go = Obj(name, parent);

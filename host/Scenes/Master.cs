@@ -7,7 +7,7 @@ namespace SmooshyHost
     {
         public static void Master()
         {
-            Managers();
+            Home.Build(Managers());
         }
 
         // Built once: AppManager keeps it across scenes (a copy would destroy itself).
@@ -36,6 +36,7 @@ namespace SmooshyHost
                 Kit.Set(sounds, clip, Kit.Clip(clip));
             Kit.Set(app, "analyticsManager", go.AddComponent<AnalyticsManager>());
             go.AddComponent<NotificationManager>();
+            Home.Managers(go, app);
             return go;
         }
     }

@@ -10,6 +10,20 @@ namespace SmooshyHost
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             { "scn_master", Master },
+            { "scn_misc_ar-smooshy", ARSmooshy },
+            { "scn_misc_selfie", Selfie },
+            { "scn_misc_ar-selfie", ARSelfie },
+            { "scn_minigame_flappy-smooshy", Flappy },
+            { "scn_minigame_bestie-tower", Tower },
+            { "scn_minigame_match3", Match3 },
+            { "scn_minigame_memory", Memory },
+            { "scn_minigame_bubbles", Bubbles },
+            { "scn_minigame_mushy-jump", Jump },
+            { "scn_minigame_donut-hop", Donut },
+            { "scn_minigame_squish-a-smooshy", Squish },
+            { "scn_minigame_taco-toss", Taco },
+            { "scn_minigame_piano", Piano },
+            { "scn_minigame_mushy-maze", Maze },
         };
 
         public static void Build(string name)

@@ -388,7 +388,7 @@ public class TutorialManager : MonoBehaviour
 		AppManager.instance.GetUISoundsPlayer().PlayLivingRoomMusic();
 		uimanager.ActivateSpeechBubble("Large", "I need to introduce you to my bestie!", false);
 		uimanager.lampButton.GetComponentInChildren<Button>().enabled = false;
-		uimanager.bestieMeter.GetComponentInChildren<Button>().enabled = true;
+		uimanager.bestieMeter.GetComponentInChildren<Button>(true).enabled = true;
 		uimanager.bestieMeter.SetActive(true);
 		ChangeTutorialPointer(1);
 		uimanager.bestie = Instantiate(AppManager.instance.GetBestieManager().GetBestiePrefab(AppManager.instance.GetBestieManager().GetEquippedBestie()));
@@ -409,7 +409,7 @@ public class TutorialManager : MonoBehaviour
 		uimanager.smooshyDirectionalLights[2].SetActive(true);
 		uimanager.lampButton.SetActive(false);
 		uimanager.sleepCandyButton.SetActive(false);
-		uimanager.lampButton.GetComponentInChildren<Button>().enabled = false;
+		uimanager.lampButton.GetComponentInChildren<Button>(true).enabled = false;
 		uimanager.bestieMeter.GetComponentInChildren<Button>().enabled = false;
 		uimanager.DeactivateSpeechBubble();
 		uimanager.ActivateSpeechBubble("Medium", "This is Barley Bacon and we love to dance!", false);

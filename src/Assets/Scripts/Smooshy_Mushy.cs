@@ -867,7 +867,7 @@ public class SmooshyMushy : MonoBehaviour {
                 //If too far away from center
                 if (Vector3.Distance(new Vector3(transform.localPosition.x, 0.0f, transform.localPosition.z), Vector3.zero) > 2.0f)
                 {
-                    Vector3 vectorToCenter = new Vector3(transform.localPosition.x, 0.0f, transform.localPosition.z) - Vector3.zero;
+                    Vector3 vectorToCenter = Vector3.zero - new Vector3(transform.localPosition.x, 0.0f, transform.localPosition.z);
                     x = (vectorToCenter.normalized.x / 2.0f) + UnityEngine.Random.Range(-0.3f, 0.3f);
                     z = (vectorToCenter.normalized.z / 2.0f) + UnityEngine.Random.Range(-0.3f, 0.3f);
                     Debug.Log("hit trampoline return :" + Vector3.Distance(new Vector3(transform.localPosition.x, 0.0f, transform.localPosition.z), Vector3.zero));

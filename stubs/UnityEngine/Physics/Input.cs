@@ -16,16 +16,20 @@ namespace UnityEngine
     {
         static Vector3 nextPosition, position, lastPosition;
         static bool nextHeld, held, wasHeld;
+        static Vector3[] nextTouches = new Vector3[0], fingers = new Vector3[0], lastFingers = new Vector3[0];
 
         // Host side: where the pointer is and whether it is pressed, taken at the start of the next frame.
         public static void SetPointer(Vector3 screenPosition, bool pressed) { nextPosition = screenPosition; nextHeld = pressed; }
         public static void ReleasePointer() { nextHeld = false; }
+        // Host side: several fingers on the screen at once from the next frame (a pinch); no positions lifts them all.
+        public static void SetTouches(params Vector3[] screenPositions) { nextTouches = screenPositions; }
 
         // Forgets the pointer and the physics world's contacts and clicks (Engine.Reset calls it).
         public static void Reset()
         {
             nextPosition = position = lastPosition = Vector3.zero;
             nextHeld = held = wasHeld = false;
+            nextTouches = fingers = lastFingers = new Vector3[0];
             PhysicsWorld.Clear();
         }
 
@@ -35,6 +39,8 @@ namespace UnityEngine
             wasHeld = held;
             position = nextPosition;
             held = nextHeld;
+            lastFingers = fingers;
+            fingers = nextTouches;
         }
 
         public static Vector3 mousePosition => position;
@@ -45,12 +51,20 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) => name == "Fire1" && GetMouseButtonDown(0);
         public static bool GetButtonUp(string name) => name == "Fire1" && GetMouseButtonUp(0);
 
-        public static int touchCount => held || wasHeld ? 1 : 0;
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
+        static int Fingers => Math.Max(fingers.Length, lastFingers.Length);
+        public static int touchCount => Fingers > 0 ? Fingers : held || wasHeld ? 1 : 0;
+        public static Touch[] touches { get { Touch[] all = new Touch[touchCount]; for (int i = 0; i < all.Length; i++) all[i] = GetTouch(i); return all; } }
 
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
+            if (Fingers > 0)
+            {
+                bool down = index < fingers.Length, was = index < lastFingers.Length;
+                Vector3 at = down ? fingers[index] : lastFingers[index];
+                TouchPhase state = !down ? TouchPhase.Ended : !was ? TouchPhase.Began : at != lastFingers[index] ? TouchPhase.Moved : TouchPhase.Stationary;
+                return new Touch { position = at, deltaPosition = down && was ? (Vector2)(at - lastFingers[index]) : Vector2.zero, phase = state };
+            }
             TouchPhase phase = !held ? TouchPhase.Ended : !wasHeld ? TouchPhase.Began : position != lastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
             return new Touch { position = position, deltaPosition = wasHeld ? (Vector2)(position - lastPosition) : Vector2.zero, phase = phase };
         }

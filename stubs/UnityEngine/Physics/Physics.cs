@@ -6,6 +6,9 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
+        // The project's layer collision matrix: "Ignore Smooshy" (the AR targets' projectile) passes through "Smooshy".
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => layer1 == 8 && layer2 == 11 || layer1 == 11 && layer2 == 8;
+
         // Nearest hit, triggers included; a ray starting inside a collider does not hit it (as in Unity).
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {

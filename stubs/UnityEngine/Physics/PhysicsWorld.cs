@@ -197,6 +197,7 @@ namespace UnityEngine
                 {
                     Entry a = list[i], b = list[j];
                     if (a.body == null && b.body == null || a.body != null && ReferenceEquals(a.body, b.body)) continue;
+                    if (!is2D && Physics.GetIgnoreLayerCollision(a.col.gameObject.layer, b.col.gameObject.layer)) continue;
                     bool trig = a.trig || b.trig;
                     if (!trig && !a.dyn && !b.dyn) continue;
                     if (!Shape.Overlap(a.s, b.s, out Vector3 n, out float depth)) continue;

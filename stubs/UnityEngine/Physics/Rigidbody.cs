@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public Vector3 angularVelocity;
+        // Unity takes a body out of the simulation while its object is inactive; it comes back at rest.
+        void OnDisable() { velocity = angularVelocity = Vector3.zero; }
         public float mass = 1f;
         public bool useGravity = true;
         public bool isKinematic;
@@ -38,6 +40,7 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
+        void OnDisable() { velocity = Vector2.zero; angularVelocity = 0f; }
         public float gravityScale = 1f;
         public float mass = 1f;
         public RigidbodyType2D bodyType;
