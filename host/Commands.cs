@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace SmooshyHost
@@ -53,8 +54,13 @@ namespace SmooshyHost
                     if (!Game.Hold(a[1], a[0] == "hold"))
                         output.WriteLine("no active control named " + a[1]);
                     break;
-                case "tap": Game.Tap(new Vector3(F(a[1]), F(a[2]), 0f)); break;
-                case "drag": Game.Drag(new Vector3(F(a[1]), F(a[2]), 0f), new Vector3(F(a[3]), F(a[4]), 0f)); break;
+                case "tap": Game.Tap(new Vector3(F(a[1]), F(a[2]), a.Length > 3 ? F(a[3]) : 0f)); break;
+                case "drag":
+                    if (a.Length > 6)
+                        Game.Drag(new Vector3(F(a[1]), F(a[2]), F(a[3])), new Vector3(F(a[4]), F(a[5]), F(a[6])));
+                    else
+                        Game.Drag(new Vector3(F(a[1]), F(a[2]), 0f), new Vector3(F(a[3]), F(a[4]), 0f));
+                    break;
                 case "pinch": Game.Pinch(new Vector3(F(a[1]), F(a[2]), 0f), F(a[3]), F(a[4])); break;
                 case "type":
                     if (!Game.Type(a[1], line.Substring(line.IndexOf(a[1], 5) + a[1].Length).Trim()))
@@ -70,7 +76,12 @@ namespace SmooshyHost
                     break;
                 case "plane":
                     if (!Game.Plane(new Vector3(F(a[1]), F(a[2]), F(a[3])), new Vector2(F(a[4]), F(a[5]))))
-                        output.WriteLine("no plane: no AR session detecting planes");
+                        output.WriteLine("no plane: no AR session here, or it is not detecting planes");
+                    break;
+                case "where":
+                    foreach (GameObject go in Engine.AllGameObjects().Where(g => g.name == line.Substring(6) && g.activeInHierarchy))
+                        output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1:0.000} {2:0.000} {3:0.000}, scale {4:0.00}",
+                            go.name, go.transform.position.x, go.transform.position.y, go.transform.position.z, go.transform.localScale.x));
                     break;
                 case "face":
                     if (!Game.Face(a[1]))

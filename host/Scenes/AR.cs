@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -42,7 +41,9 @@ namespace SmooshyHost
             GameObject setup = Kit.Field(hub, "setupPanel", canvas, false);
             Kit.Button("exitSetupButton", setup.transform, hub.ReturnToMainMenuFromSetup);
             Kit.Label("findPlaneText", Kit.Field(hub, "bottomPanel", setup.transform, false).transform, "Point at the floor");
-            Kit.Button("placeButton", Kit.Field(hub, "placePanel", setup.transform, false).transform, hub.InitGame);
+            Transform place = Kit.Field(hub, "placePanel", setup.transform, false).transform;
+            Kit.Label("placeText", place, "Tap to place your Smooshy");
+            Kit.Button("placeButton", place, hub.InitGame);
 
             GameObject game = Kit.Field(hub, "gamePanel", canvas, false);
             foreach (Component module in new Component[] { food, shuffle, targets, trampoline })
@@ -56,6 +57,7 @@ namespace SmooshyHost
             Kit.Button("targetsButton", game.transform, targets.InitGame);
             Kit.Button("trampolineButton", game.transform, trampoline.InitGame);
             Transform shot = Kit.Field(hub, "screenshotPanel", canvas, false).transform;
+            Kit.Label("screenshotText", shot, "Share or save your picture");
             Kit.Button("shareButton", shot, hub.OnShareButtonPressed);
             Kit.Button("saveButton", shot, hub.OnSaveButtonPressed);
             Kit.Button("cancelButton", shot, hub.OnCancelButtonPressed);

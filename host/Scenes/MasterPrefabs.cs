@@ -78,7 +78,10 @@ namespace SmooshyHost
             GameObject bestie = Kit.Prefab(name, true);
             bestie.AddComponent<global::Bestie>();
             bestie.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
-            Kit.Obj("model", bestie.transform).AddComponent<Animator>().defaultState = "idle";
+            Animator animator = Kit.Obj("model", bestie.transform).AddComponent<Animator>();
+            animator.defaultState = "idle";
+            foreach (string jump in new[] { "prototypeJump", "livingRoomJump_sofa", "livingRoomJump_window", "livingRoomJump_wiggle", "kichenJump_01", "kichenJump_02", "bedroomJump_01", "bedroomJump_02" })
+                animator.SetExit(jump, "idle");
             return bestie;
         }
 
@@ -109,6 +112,7 @@ namespace SmooshyHost
             box.AddComponent<BoxCollider>().center = new Vector3(0f, 0.3f, 0f);
             Animator anim = Kit.Field<Animator>(loot, "anim");
             anim.defaultState = "idle";
+            anim.AddEvent("idle", 0.5f, "ShakeTheBox");
             anim.gameObject.AddComponent<LootBoxAnimHelper>();
             Kit.Field<ParticleSystem>(loot, "particles");
             Kit.Field(loot, "modLootBoxGeo", anim.transform);

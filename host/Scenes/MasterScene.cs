@@ -89,11 +89,10 @@ namespace SmooshyHost
             wheel.progressFill = Kit.Field<Image>(wheel, "progressFill");
             wheel.label = Kit.Field<TextMeshProUGUI>(wheel, "label");
             FieldButton("candyContainerButton", top, () => ui.SwitchAdditionalScreen("CandyShopScreen"));
-            FieldButton("iceCreamContainerButton", top, null);
+            FieldButton("iceCreamContainerButton", top, () => ui.SwitchAdditionalScreen("CandyShopScreen"));
             Btn("smooshyShopButton", top, ui.OpenSmooshyShop);
 
             Transform happy = Page("happyScreen", panel);
-            Btn("giftButton", happy, () => ui.ShowVideoForGiftPopUp(true)).gameObject.AddComponent<GiftButton>();
             Btn("wardrobeButton", happy, () => ui.SwitchMainScreen("CustomizationScreen"));
             Page("hungerScreen", panel);
             Page("sleepScreen", panel);

@@ -53,6 +53,9 @@ namespace SmooshyHost
             Transform challenge = Field("dailyChallengeInMinigameScreen", games).transform;
             Text("dailyChallengeTitle", challenge);
             Text("dailyChallengeText", challenge);
+            foreach (string label in new[] { "dailyChallengeDescription", "dailyChallengeTimeLeft", "dailyChallengeConesReward", "dailyChallengeCandyReward" })
+                Kit.Field<TextMeshProUGUI>(ui, label, challenge);
+            Text("collectText", FieldButton("collectDailyRewardButton", challenge, ui.CollectDailyReward, false).transform);
             FieldButton("playminiGameScreenExitButton", games, ui.CloseMinigameScreen);
 
             Transform pets = Page("smooshyShopScreen", canvas);
@@ -62,6 +65,7 @@ namespace SmooshyHost
             Kit.Field<TextMeshProUGUI>(petShop, "selectedName", selected);
             Kit.Field<TextMeshProUGUI>(petShop, "selectedPrice", selected);
             Kit.Field<Image>(petShop, "selectedImage", selected);
+            Text("lockedText", Kit.Field(petShop, "selectedLock", selected, false).transform);
             Btn("normalSelectedExitButton", selected, () => petShop.NormalSelectedExitButtonPressed(true));
             for (int i = 0; i < 21; i++)
             {
@@ -112,8 +116,14 @@ namespace SmooshyHost
             Text("languageLabel", settings);
             language = new[] { Btn("previousLanguageButton", settings, languages.PreviousLanguage), Btn("nextLanguageButton", settings, languages.NextLanguage) };
             Btn("redeemButton", settings, () => ui.SwitchAdditionalScreen("RedeemScreen"));
-            Kit.Label("linksText", settings, "<link=\"https://www.smooshymushy.com/privacy\">Privacy Policy</link> <link=\"https://www.smooshymushy.com/terms\">Terms</link>")
-                .gameObject.AddComponent<OpenHyperlinks>();
+            TextMeshProUGUI links = Kit.Label("linksText", settings, "<link=\"https://www.smooshymushy.com/privacy\">Privacy Policy</link>");
+            links.gameObject.AddComponent<OpenHyperlinks>();
+            links.transform.localPosition = new Vector3(540f, 1700f, 0f);
+            links.rectTransform.sizeDelta = new Vector2(900f, 100f);
+            // What the canvas's graphic raycaster would hit: the text's screen rectangle, seen from the main camera at z = 0
+            GameObject target = Kit.Obj("linksTextRaycastTarget", links.transform);
+            target.transform.position = new Vector3(0f, 2.22f, 0f);
+            target.AddComponent<BoxCollider>().size = new Vector3(2.7f, 0.3f, 0.1f);
             Btn("settingsExitButton", settings, () => ui.SwitchAdditionalScreen(""));
         }
 
@@ -237,7 +247,7 @@ namespace SmooshyHost
 
             GiftPopUp gift = Field("videoForGiftPopUp", canvas, false).AddComponent<GiftPopUp>();
             Text("videoForGiftText", gift.transform);
-            Btn("giftAdButton", gift.transform, gift.PlayAd);
+            Btn("giftAdButton", gift.transform, gift.PlayAd).gameObject.AddComponent<GiftButton>();
             Btn("giftExitButton", gift.transform, gift.ClosePopUp);
 
             foreach (string bubble in new[] { "largeSpeechBubble", "mediumSpeechBubble" })

@@ -11,11 +11,9 @@ namespace Smooshy.Tests
     // The home scene as the host builds it, played through the host's commands.
     public abstract class HomeWorld : World
     {
-        // A saved game past the tutorial, with these PlayerPrefs, started afresh (AppManager's statics as a new run has them).
+        // A saved game past the tutorial, with these PlayerPrefs, started afresh.
         protected void Home(params (string key, object value)[] prefs)
         {
-            AppManager.showRedeemAnnounceScreen = AppManager.pointAtARButton = AppManager.hasShownSaleScreenWhenOutOfCandy = false;
-            AppManager.language = "en-US";
             Start("scn_master");
             PlayerPrefs.SetString("TutorialCompleted", "true");
             foreach (var (key, value) in prefs)

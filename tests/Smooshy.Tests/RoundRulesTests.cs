@@ -27,18 +27,23 @@ namespace Smooshy.Tests
             }
         }
 
+        // A drag to the neighbour; returns once the swap has been matched, before the cleared pieces are refilled.
         private static void Swipe(Match3Piece piece, Vector3 direction)
         {
             Game.Drag(piece.transform.position, piece.transform.position + direction * 0.5f);
-            Settle();
+            Game.Wait(0.25f);
         }
 
-        // Until the board is full and still again, after every cascade.
+        // Until the board is full and still, and stays so once the controller has looked for matches.
         private static void Settle()
         {
-            Game.Wait(0.5f);
-            Until(() => Object.FindObjectsOfType<Match3Piece>().Count(p => p.IsInPlay() && !p.hasToUpdatePosition) == 49, 5f);
-            Game.Wait(0.5f);
+            bool Still() => Object.FindObjectsOfType<Match3Piece>().Count(p => p.IsInPlay() && !p.hasToUpdatePosition) == 49;
+            do
+            {
+                Until(Still, 5f);
+                Game.Frames(2);
+            }
+            while (!Still());
         }
 
         private static void StartMatch3()
@@ -62,6 +67,7 @@ namespace Smooshy.Tests
 
             Paint((4, 6), (5, 6), (6, 5));
             Swipe(At(6, 5), Vector3.up);
+            Settle();
             Assert.Equal("13", Text("movesCountText"));
             Assert.True(Score() >= tapped + 30);
         }
@@ -76,9 +82,11 @@ namespace Smooshy.Tests
             Assert.True(At(2, 0).IsVer());
             Assert.Equal(4, At(2, 0).pieceColor);
 
+            Settle();
             int before = Score();
             Paint((3, 0), (4, 1));
             Swipe(At(4, 1), Vector3.down);
+            Settle();
             Assert.True(Score() >= before + 90);
 
             Paint((0, 3), (1, 3), (2, 4), (2, 5), (3, 3));
@@ -95,10 +103,12 @@ namespace Smooshy.Tests
             Swipe(At(2, 1), Vector3.down);
             Match3Piece star = At(2, 0);
             Assert.True(star.IsStar());
+            Settle();
 
             int colour = At(2, 1).pieceColor, alike = Object.FindObjectsOfType<Match3Piece>().Count(p => p.IsInPlay() && p.pieceColor == colour);
             int before = Score();
             Swipe(star, Vector3.up);
+            Settle();
             Assert.True(Score() >= before + 10 * (alike + 1));
             Assert.False(star.IsInPlay() && star.IsStar());
         }

@@ -11,7 +11,7 @@ namespace Smooshy.Tests
     // What the minigame tests share: open a game after scn_master, find its objects and texts, end and replay a round.
     public abstract class RoundWorld : World
     {
-        protected void Open(string scene, int seed = 4)
+        protected void Open(string scene, int seed = 1)
         {
             Start("scn_master");
             UnityEngine.Random.InitState(seed);

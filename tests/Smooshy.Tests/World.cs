@@ -12,8 +12,11 @@ namespace Smooshy.Tests
     {
         protected readonly string save = Path.Combine(Path.GetTempPath(), "smooshy-tests", Guid.NewGuid().ToString("N"));
 
+        // A new run: AppManager's statics as the app starts them.
         protected void Start(string scene)
         {
+            AppManager.language = "en-US";
+            AppManager.showRedeemAnnounceScreen = AppManager.pointAtARButton = AppManager.hasShownSaleScreenWhenOutOfCandy = false;
             Game.Start(save, scene);
         }
     }

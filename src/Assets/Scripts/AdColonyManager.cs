@@ -21,7 +21,8 @@ public class AdColonyManager : MonoBehaviour {
 
     void Start()
     {
-        
+        RegisterForAdsCallbacks();
+        ConfigureAds();
     }
 
 	void Update ()

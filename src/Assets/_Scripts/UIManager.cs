@@ -52,6 +52,11 @@ public class UIManager : MonoBehaviour
     public GameObject smooshyShopScreen;
     public GameObject dailyChallengeInMinigameScreen;
     public GameObject playminiGameScreenExitButton;
+    [SerializeField] private TextMeshProUGUI dailyChallengeDescription;
+    [SerializeField] private TextMeshProUGUI dailyChallengeTimeLeft;
+    [SerializeField] private TextMeshProUGUI dailyChallengeConesReward;
+    [SerializeField] private TextMeshProUGUI dailyChallengeCandyReward;
+    [SerializeField] private GameObject collectDailyRewardButton;
     [SerializeField] private GameObject foodShopScreen;
     [SerializeField] private GameObject levelScreen;
     [SerializeField] private GameObject minigameScreen;
@@ -184,6 +189,11 @@ public class UIManager : MonoBehaviour
         }
 
         UpdateSleepAdButton();
+
+        if (minigameScreen.activeInHierarchy && !InTutorial())
+        {
+            UpdateDailyChallenge();
+        }
     }
 
     private bool InTutorial()
@@ -454,6 +464,23 @@ public class UIManager : MonoBehaviour
         currentActiveScreen.SetActive(true);
     }
 
+    // The minigame screen's daily challenge: today's target, the time left, the streak's reward, and collecting it once completed
+    private void UpdateDailyChallenge()
+    {
+        DailyChallengeManager dailyChallengeManager = AppManager.instance.GetDailyChallengeManager();
+        dailyChallengeDescription.text = dailyChallengeManager.GetDescription();
+        dailyChallengeTimeLeft.text = dailyChallengeManager.GetTimeRemaining();
+        dailyChallengeConesReward.text = dailyChallengeManager.GetRewardCones(dailyChallengeManager.GetStreak()).ToString();
+        dailyChallengeCandyReward.text = dailyChallengeManager.GetRewardCandies(dailyChallengeManager.GetStreak()).ToString();
+        collectDailyRewardButton.SetActive(dailyChallengeManager.HasRewardToCollect());
+    }
+
+    public void CollectDailyReward()
+    {
+        AppManager.instance.GetDailyChallengeManager().CollectDailyReward();
+        UpdateDailyChallenge();
+    }
+
     public void PlayMinigame(string sceneName)
     {
         if (AppManager.instance.GetMeterManager().GetSleepPercentage() < 20)
@@ -547,6 +574,8 @@ public class UIManager : MonoBehaviour
         levelScreen.SetActive(false);
         redeemAnnounceScreen.SetActive(false);
         currentActiveScreen.SetActive(true);
+        // The new level transition hides the level screen's exit until then
+        levelScreen.GetComponent<LevelUIManager>().exitButton.SetActive(true);
 
         if (InTutorial())
         {

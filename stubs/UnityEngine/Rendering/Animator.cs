@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator, AnimatorStateInfo, AnimatorClipInfo and AnimationClip: keeps the current state and its time; nothing moves.
+// Stand-in for Unity's Animator, AnimatorStateInfo, AnimatorClipInfo and AnimationClip: keeps the current state and its time, and follows the animation events and exit transitions the host gives it; nothing moves.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,12 +32,20 @@ namespace UnityEngine
         private string m_State;
         private float m_NormalizedTime;
         private Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
+        private List<(string state, float time, string function)> m_Events = new List<(string, float, string)>();
+        private Dictionary<string, string> m_Exits = new Dictionary<string, string>();
 
         // For the host's `show`.
         public string CurrentStateName { get { EnterDefaultState(); return m_State; } }
 
         // For the host: the length of the clip a state plays (default 1 s).
         public void SetClipLength(string state, float seconds) { Clip(state).length = seconds; }
+
+        // For the host: an animation event, the function sent to the animator's object each time the state's clip passes that normalized time.
+        public void AddEvent(string state, float normalizedTime, string function) { m_Events.Add((state, normalizedTime, function)); }
+
+        // For the host: the state the controller goes on to once the state's clip has played (an exit transition).
+        public void SetExit(string state, string next) { m_Exits[state] = next; }
 
         private AnimationClip Clip(string state)
         {
@@ -80,7 +88,13 @@ namespace UnityEngine
         internal override void EngineFrame(float deltaTime)
         {
             EnterDefaultState();
-            if (m_State != null) m_NormalizedTime += deltaTime / Mathf.Max(Clip(m_State).length, 0.0001f);
+            if (m_State == null) return;
+            float before = m_NormalizedTime;
+            m_NormalizedTime += deltaTime / Mathf.Max(Clip(m_State).length, 0.0001f);
+            foreach (var e in m_Events.ToArray())
+                if (e.state == m_State && Mathf.Floor(before - e.time) != Mathf.Floor(m_NormalizedTime - e.time))
+                    gameObject.SendMessage(e.function, null, SendMessageOptions.DontRequireReceiver);
+            if (m_NormalizedTime >= 1f && m_Exits.TryGetValue(m_State, out string next)) { m_State = next; m_NormalizedTime = 0f; }
         }
     }
 }

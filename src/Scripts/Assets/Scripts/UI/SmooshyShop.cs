@@ -8,13 +8,14 @@ public class SmooshyShop : MonoBehaviour
     [SerializeField] TextMeshProUGUI selectedName;
     [SerializeField] TextMeshProUGUI selectedPrice;
     [SerializeField] Image selectedImage;
+    [SerializeField] GameObject selectedLock;
 
     // Opens the selected-item panel on a smooshy
     public void ShowSmooshy(int smooshyID)
     {
         SmooshyManager smooshyManager = AppManager.instance.GetSmooshyManager();
         PlayerPrefs.SetInt("SmooshyViewed_" + smooshyID, 1);
-        ShowSelected(smooshyManager.GetName(smooshyID), smooshyManager.GetPrice(smooshyID), smooshyManager.GetSmooshySprite(smooshyID));
+        ShowSelected(smooshyManager.GetName(smooshyID), smooshyManager.GetPrice(smooshyID), smooshyManager.GetSmooshySprite(smooshyID), smooshyManager.CheckIfSmooshyIsUnlocked(smooshyID));
     }
 
     // Opens the selected-item panel on a bestie
@@ -22,12 +23,14 @@ public class SmooshyShop : MonoBehaviour
     {
         BestieManager bestieManager = AppManager.instance.GetBestieManager();
         PlayerPrefs.SetInt("BestieViewed_" + bestieID, 1);
-        ShowSelected(bestieManager.GetName(bestieID), bestieManager.GetPrice(bestieID), bestieManager.GetBestieSprite(bestieID));
+        ShowSelected(bestieManager.GetName(bestieID), bestieManager.GetPrice(bestieID), bestieManager.GetBestieSprite(bestieID), bestieManager.CheckIfBestieIsUnlocked(bestieID));
     }
 
-    private void ShowSelected(string itemName, int price, Sprite sprite)
+    // A locked item (by level, or a combo bestie's besties) shows the lock
+    private void ShowSelected(string itemName, int price, Sprite sprite, bool unlocked)
     {
         normalSelectedPanel.SetActive(true);
+        selectedLock.SetActive(!unlocked);
         selectedName.text = itemName;
         selectedPrice.text = price.ToString();
         selectedImage.sprite = sprite;
