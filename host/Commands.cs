@@ -83,6 +83,16 @@ namespace SmooshyHost
                         output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} at {1:0.000} {2:0.000} {3:0.000}, scale {4:0.00}",
                             go.name, go.transform.position.x, go.transform.position.y, go.transform.position.z, go.transform.localScale.x));
                     break;
+                case "leave": Game.Focus(false); break;
+                case "launch":
+                    if (NPBinding.NotificationService.ScheduledNotifications.TryGetValue(a[1], out VoxelBusters.NativePlugins.CrossPlatformNotification notification))
+                    {
+                        NPBinding.NotificationService.LaunchWith(notification);
+                        Game.Focus(true);
+                    }
+                    else
+                        output.WriteLine("no scheduled notification " + a[1]);
+                    break;
                 case "face":
                     if (!Game.Face(a[1]))
                         output.WriteLine("no face tracking here");

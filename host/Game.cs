@@ -108,8 +108,21 @@ namespace SmooshyHost
         // The app closes: every active object gets OnApplicationQuit, as Unity sends it.
         public static void Quit()
         {
+            Send("OnApplicationQuit", null);
+        }
+
+        // The app goes to the background (or comes back): OnApplicationFocus and OnApplicationPause, as Unity sends them.
+        public static void Focus(bool focused)
+        {
+            Send("OnApplicationFocus", focused);
+            Send("OnApplicationPause", !focused);
+            Frames(1);
+        }
+
+        private static void Send(string message, object value)
+        {
             foreach (GameObject go in Engine.AllGameObjects().Where(g => g.activeInHierarchy))
-                go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static bool Type(string name, string text)

@@ -574,7 +574,7 @@ public class UIManager : MonoBehaviour
         levelScreen.SetActive(false);
         redeemAnnounceScreen.SetActive(false);
         currentActiveScreen.SetActive(true);
-        // The new level transition hides the level screen's exit until then
+        // The level screen's new level transition hides its exit
         levelScreen.GetComponent<LevelUIManager>().exitButton.SetActive(true);
 
         if (InTutorial())
