@@ -27,8 +27,7 @@ namespace SmooshyHost
 
         public static void Frames(int count)
         {
-            for (int i = 0; i < count; i++)
-                Engine.Step();
+            Engine.Step(count);
         }
 
         public static void Wait(float seconds)

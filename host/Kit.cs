@@ -71,22 +71,20 @@ namespace SmooshyHost
             return go;
         }
 
-        public static T Add<T>(GameObject go) where T : Component
-        {
-            return go.AddComponent<T>();
-        }
-
         // Sets a serialized field (any visibility, on the class or a base) as the scene would hold it.
         public static T Set<T>(T target, string field, object value)
+        {
+            FieldOf(target, field).SetValue(target, value);
+            return target;
+        }
+
+        private static FieldInfo FieldOf(object target, string field)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {
                 FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                 if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return target;
-                }
+                    return info;
             }
             throw new ArgumentException(target.GetType().Name + " has no field " + field);
         }
@@ -117,10 +115,16 @@ namespace SmooshyHost
 
         public static TextMeshProUGUI Label(string name, Transform parent, string text = "")
         {
-            GameObject go = Obj(name, parent);
-            go.AddComponent<RectTransform>();
-            TextMeshProUGUI label = go.AddComponent<TextMeshProUGUI>();
+            TextMeshProUGUI label = Obj(name, parent).AddComponent<TextMeshProUGUI>();
             label.text = text;
+            return label;
+        }
+
+        // A label that a field points at, named after the field: the field holds the label, or its object.
+        public static TextMeshProUGUI Label(Component owner, string field, Transform parent, string text = "")
+        {
+            TextMeshProUGUI label = Label(field, parent, text);
+            Set(owner, field, FieldOf(owner, field).FieldType == typeof(GameObject) ? (object)label.gameObject : label);
             return label;
         }
 

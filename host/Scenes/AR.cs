@@ -75,7 +75,7 @@ namespace SmooshyHost
             }
 
             panel = ModulePanel(shuffle, "shufflePanel", canvas, shuffle.DestroyGame, shuffle.StartGame);
-            Text(shuffle, "statusText", panel);
+            Kit.Label(shuffle, "statusText", panel);
             GameObject cone = Kit.Prefab("boxPrefab");
             cone.tag = "Box";
             Box(cone, new Vector3(0f, 0.125f, 0f), new Vector3(0.2f, 0.25f, 0.2f));
@@ -83,8 +83,8 @@ namespace SmooshyHost
             Kit.Set(shuffle, "boxPrefab", cone);
 
             panel = ModulePanel(targets, "targetsPanel", canvas, targets.DestroyGame, targets.StartGame);
-            Text(targets, "targetsRemainingText", panel);
-            Text(targets, "timeText", panel);
+            Kit.Label(targets, "targetsRemainingText", panel);
+            Kit.Label(targets, "timeText", panel);
             GameObject pizza = Kit.Prefab("targetProjectilePrefab");
             pizza.layer = LayerMask.NameToLayer("Ignore Smooshy");
             Body(pizza, 0.1f);
@@ -104,7 +104,7 @@ namespace SmooshyHost
             Kit.Set(targets, "targetPrefabs", targetPrefabs);
 
             panel = ModulePanel(trampoline, "trampolinePanel", canvas, trampoline.DestroyGame, trampoline.StartGame);
-            Text(trampoline, "scoreText", panel);
+            Kit.Label(trampoline, "scoreText", panel);
             GameObject bed = Kit.Prefab("trampolinePrefab");
             bed.tag = "Trampoline";
             Box(bed, new Vector3(0f, -0.06f, 0f), new Vector3(0.4f, 0.04f, 0.4f));
@@ -139,11 +139,6 @@ namespace SmooshyHost
             if (start != null)
                 Kit.Set(module, "startButton", Kit.Button("startButton", panel, start).gameObject);
             return panel;
-        }
-
-        private static void Text(Component owner, string field, Transform parent)
-        {
-            Kit.Set(owner, field, Kit.Label(field, parent).gameObject);
         }
 
         private static void Box(GameObject go, Vector3 center, Vector3 size)

@@ -12,7 +12,7 @@ namespace SmooshyHost
             BubblesGameController game = Kit.Obj("BubblesGameController").AddComponent<BubblesGameController>();
             Transform canvas = Round(game).transform;
             foreach (string label in new[] { "movesText", "levelText", "scoreText", "targetText" })
-                Kit.Set(game, label, Kit.Label(label, canvas));
+                Kit.Label(game, label, canvas);
 
             Transform world = Kit.Holder(game, "worldTransform");
             Kit.Holder(game, "shooter", world);

@@ -14,7 +14,7 @@ namespace SmooshyHost
             tapArea.isTrigger = true;
             FlappyGameController game = go.AddComponent<FlappyGameController>();
             Transform canvas = Round(game).transform;
-            Kit.Set(game, "instText", Kit.Label("instText", canvas, "Tap to start"));
+            Kit.Label(game, "instText", canvas, "Tap to start");
 
             GameObject smooshyGo = Kit.Obj("smooshy");
             smooshyGo.transform.localScale = Vector3.one * 0.7f;

@@ -40,8 +40,8 @@ namespace SmooshyHost
             GameObject controls = Kit.Field(game, "panelGameControls", canvas);
             JumpButton("leftButton", controls.transform, jumper.OnLeftButtonPressed, jumper.OnLeftButtonReleased);
             JumpButton("rightButton", controls.transform, jumper.OnRightButtonPressed, jumper.OnRightButtonReleased);
-            Kit.Set(game, "textScore", Kit.Label("textScore", canvas, "0").gameObject);
-            Kit.Set(game, "textTapToStart", Kit.Label("textTapToStart", canvas, "Tap to start").gameObject);
+            Kit.Label(game, "textScore", canvas, "0");
+            Kit.Label(game, "textTapToStart", canvas, "Tap to start");
         }
 
         // A sprite renderer showing the first sprite on go (when given); returns the blank sprites named.

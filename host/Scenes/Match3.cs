@@ -17,7 +17,7 @@ namespace SmooshyHost
             Match3Controller game = go.AddComponent<Match3Controller>();
             Transform canvas = Round(game).transform;
             foreach (string label in new[] { "levelText", "targetText", "instText" })
-                Kit.Set(game, label, Kit.Label(label, canvas, label == "instText" ? "Tap to start" : ""));
+                Kit.Label(game, label, canvas, label == "instText" ? "Tap to start" : "");
             Kit.Field<RectTransform>(game, "meterMask", canvas).sizeDelta = new Vector2(400f, 40f);
             foreach (string source in new[] { "comboAS", "levelAS" })
                 Kit.Field<AudioSource>(game, source);

@@ -42,11 +42,11 @@ namespace SmooshyHost
 
             GameObject setup = Kit.Field(game, "setupPanel", canvas);
             Kit.Button("backButton", setup.transform, game.ReturnToMainMenu);
-            Kit.Set(game, "bottomPanel", Kit.Label("bottomPanel", setup.transform, "Point the camera at the floor").gameObject);
+            Kit.Label(game, "bottomPanel", setup.transform, "Point the camera at the floor");
             Kit.Button("playButton", Kit.Field(game, "placePanel", setup.transform, false).transform, game.InitGame);
             Transform panel = Kit.Field(game, "gamePanel", canvas, false).transform;
             foreach (string label in new[] { "timerText", "scoreText", "tapToStartText" })
-                Kit.Set(game, label, Kit.Label(label, panel, label == "tapToStartText" ? "Tap to start" : "").gameObject);
+                Kit.Label(game, label, panel, label == "tapToStartText" ? "Tap to start" : "");
             Kit.Button("resetButton", panel, game.ResetToSetupMenu);
         }
 

@@ -11,7 +11,7 @@ namespace SmooshyHost
             GameCamera();
             MemoryGameController game = Kit.Obj("MemoryGameController").AddComponent<MemoryGameController>();
             Transform canvas = Round(game).transform;
-            Kit.Set(game, "instText", Kit.Label("instText", canvas, "Tap to start"));
+            Kit.Label(game, "instText", canvas, "Tap to start");
             foreach (string label in new[] { "chancesLeftText", "finalScoreText" })
             {
                 TMPro.TextMeshProUGUI text = Kit.Label(label, canvas);

@@ -11,7 +11,7 @@ namespace SmooshyHost
             game.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(6f, 10f);
             Transform canvas = Round(game).transform;
             GameCamera();
-            Kit.Set(game, "tapToStartText", Kit.Label("tapToStartText", canvas, "Tap to start"));
+            Kit.Label(game, "tapToStartText", canvas, "Tap to start");
             Transform world = TransformField(game, "worldTransform", null);
             Transform pool = TransformField(game, "piecesPool", world);
             for (int i = 0; i < 20; i++)

@@ -19,14 +19,14 @@ namespace SmooshyHost
             RectTransform scoreHolder = Kit.Field<RectTransform>(game, "scoreHolder", topBar);
             Kit.Field<RectTransform>(game, "scoreImage", scoreHolder);
             Kit.Field<RectTransform>(game, "scoreCandyImage", scoreHolder, false);
-            RoundLabel(game, "currentScoreText", scoreHolder, "0");
+            Kit.Label(game, "currentScoreText", scoreHolder, "0");
             RectTransform candyHolder = Kit.Field<RectTransform>(game, "candyHolder", topBar);
-            RoundLabel(game, "currentConesText", candyHolder, "0");
+            Kit.Label(game, "currentConesText", candyHolder, "0");
             Kit.Set(game, "closeButton", Kit.Button("closeButton", topBar, game.OpenQuitScreen).gameObject);
 
             MinigameCompleteScreen complete = RoundScreen<MinigameCompleteScreen>(game, "miniGameCompleteScreen", c);
             foreach (string label in new[] { "rewardText", "scoreText", "highText" })
-                RoundLabel(complete, label, complete.transform);
+                Kit.Label(complete, label, complete.transform);
             Kit.Set(complete, "adButton", Kit.Button("adButton", complete.transform, complete.PlayAd).gameObject);
             Kit.Set(complete, "replayButton", Kit.Button("replayButton", complete.transform, game.TryToRestart).gameObject);
             Kit.Set(complete, "leaderboardButton", Kit.Button("leaderboardButton", complete.transform, complete.ShowLeaderboard).gameObject);
@@ -34,7 +34,7 @@ namespace SmooshyHost
 
             MinigameKeepPlayingScreen keep = RoundScreen<MinigameKeepPlayingScreen>(game, "keepPlayingScreen", c);
             foreach (string label in new[] { "scoreText", "conesText", "timeLeftText" })
-                RoundLabel(keep, label, keep.transform);
+                Kit.Label(keep, label, keep.transform);
             Kit.Button("keepPlayingButton", keep.transform, game.PlayAd);
             Kit.Button("noThanksButton", keep.transform, keep.ExitPopup);
 
@@ -65,13 +65,6 @@ namespace SmooshyHost
             GameObject screen = Kit.Field(game, field, canvas, false);
             screen.AddComponent<RectTransform>();
             return screen.AddComponent<T>();
-        }
-
-        private static TextMeshProUGUI RoundLabel(Component owner, string field, Transform parent, string text = "")
-        {
-            TextMeshProUGUI label = Kit.Label(field, parent, text);
-            Kit.Set(owner, field, label);
-            return label;
         }
     }
 }

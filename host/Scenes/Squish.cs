@@ -11,7 +11,7 @@ namespace SmooshyHost
             Transform canvas = Round(game).transform;
             GameCamera();
             foreach (string label in new[] { "remainingText", "levelText", "instText", "timeLeftText", "finalScoreText" })
-                Kit.Set(game, label, Kit.Label(label, canvas, label == "instText" ? "Tap to start" : ""));
+                Kit.Label(game, label, canvas, label == "instText" ? "Tap to start" : "");
             Transform world = TransformField(game, "worldTransform", null);
             Transform holes = TransformField(game, "positionsPool", world);
             for (int i = 0; i < 9; i++)

@@ -11,8 +11,8 @@ namespace SmooshyHost
             TacoTossGameController game = Kit.Obj("GameController", null, "GameController").AddComponent<TacoTossGameController>();
             Transform canvas = Round(game).transform;
             GameCamera(false);
-            Kit.Set(game, "instText", Kit.Label("instText", canvas, "Tap to start"));
-            Kit.Set(game, "tacosText", Kit.Label("tacosText", canvas, "3"));
+            Kit.Label(game, "instText", canvas, "Tap to start");
+            Kit.Label(game, "tacosText", canvas, "3");
             Transform t = game.transform;
             Kit.Field<TextMeshPro>(game, "windMeterTxt", t).transform.position = new Vector3(2f, 3.5f, 0f);
             Kit.Field<SpriteRenderer>(game, "windMeterImg", t).transform.position = new Vector3(2f, 4f, 0f);

@@ -14,7 +14,7 @@ namespace SmooshyHost
             tapArea.isTrigger = true;
             TowerGameController game = go.AddComponent<TowerGameController>();
             Transform canvas = Round(game).transform;
-            Kit.Set(game, "instText", Kit.Label("instText", canvas, "Tap to start"));
+            Kit.Label(game, "instText", canvas, "Tap to start");
 
             Transform world = Kit.Holder(game, "world");
             Transform piecesBase = Kit.Holder(game, "piecesBase", world);
