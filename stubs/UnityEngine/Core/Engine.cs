@@ -19,7 +19,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
         static string pendingScene;
-        static bool stepping;
         const double Eps = 1e-6;
 
         sealed class Invocation { public MonoBehaviour target; public string name; public MethodInfo method; public double due, repeat; public bool cancelled; }
@@ -31,26 +30,21 @@ namespace UnityEngine
 
         public static void Step()
         {
-            stepping = true;
-            try
-            {
-                Time.Advance(FrameTime);
-                Input.BeginFrame();
-                Run(components.ToArray(), FixedUpdate);
-                PhysicsWorld.Step(Time.deltaTime);
-                PhysicsWorld.SendMouseEvents();
-                RunStarts();
-                Component[] all = components.ToArray();
-                Run(all, Update);
-                RunInvokes();
-                RunCoroutines(false);
-                Run(all, LateUpdate);
-                foreach (Component c in components.ToArray()) if (c._running && !c._destroyed) c.EngineFrame(Time.deltaTime);
-                RunCoroutines(true);
-                RunDestroys();
-                Sweep();
-            }
-            finally { stepping = false; }
+            Time.Advance(FrameTime);
+            Input.BeginFrame();
+            Run(components.ToArray(), FixedUpdate);
+            PhysicsWorld.Step(Time.deltaTime);
+            PhysicsWorld.SendMouseEvents();
+            RunStarts();
+            Component[] all = components.ToArray();
+            Run(all, Update);
+            RunInvokes();
+            RunCoroutines(false);
+            Run(all, LateUpdate);
+            foreach (Component c in components.ToArray()) if (c._running && !c._destroyed) c.EngineFrame(Time.deltaTime);
+            RunCoroutines(true);
+            RunDestroys();
+            Sweep();
             if (pendingScene != null) { string scene = pendingScene; pendingScene = null; LoadScene(scene); }
         }
 
@@ -60,7 +54,6 @@ namespace UnityEngine
             foreach (GameObject go in objects) { go._destroyed = true; foreach (Component c in go._components) c._destroyed = true; }
             objects.Clear(); components.Clear(); version++; invokes.Clear(); coroutines.Clear(); destroys.Clear();
             pendingScene = null;
-            stepping = false;
             Time.Reset();
             Input.Reset();
             SceneManager.activeScene = "";

@@ -17,7 +17,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene { name = activeScene };
 
-        // At the end of the current frame (at once outside a frame): objects not kept by DontDestroyOnLoad are destroyed, then the scene is built.
+        // At the end of the current (or next) frame: objects not kept by DontDestroyOnLoad are destroyed, then the scene is built.
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
     }
 }

@@ -14,32 +14,26 @@ namespace UnityEngine
         public float r;
         public bool sphere;
 
-        static Vector3 Scale(Transform t)
-        {
-            Vector3 s = Vector3.one;
-            for (; t != null; t = t.parent) s = Vector3.Scale(s, t.localScale);
-            return s;
-        }
         static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 
         public static Shape Box3(Transform t, Vector3 center, Vector3 size)
         {
-            Vector3 s = Scale(t);
+            Vector3 s = t.lossyScale;
             return new Shape { c = t.position + t.rotation * Vector3.Scale(center, s), h = Abs(Vector3.Scale(size, s)) * 0.5f, q = t.rotation };
         }
         public static Shape Sphere3(Transform t, Vector3 center, float radius)
         {
-            Vector3 s = Scale(t), a = Abs(s);
+            Vector3 s = t.lossyScale, a = Abs(s);
             return new Shape { c = t.position + t.rotation * Vector3.Scale(center, s), r = radius * Math.Max(a.x, Math.Max(a.y, a.z)), q = Quaternion.identity, sphere = true };
         }
         public static Shape Box2(Transform t, Vector2 offset, Vector2 size)
         {
-            Vector3 s = Scale(t), p = t.position;
+            Vector3 s = t.lossyScale, p = t.position;
             return new Shape { c = new Vector3(p.x + offset.x * s.x, p.y + offset.y * s.y, 0f), h = new Vector3(Math.Abs(size.x * s.x) * 0.5f, Math.Abs(size.y * s.y) * 0.5f, Big), q = Quaternion.identity };
         }
         public static Shape Circle2(Transform t, Vector2 offset, float radius)
         {
-            Vector3 s = Scale(t), p = t.position;
+            Vector3 s = t.lossyScale, p = t.position;
             return new Shape { c = new Vector3(p.x + offset.x * s.x, p.y + offset.y * s.y, 0f), r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)), q = Quaternion.identity, sphere = true };
         }
 
@@ -271,7 +265,7 @@ namespace UnityEngine
 
         internal static void SendMouseEvents()
         {
-            GameObject[] hits = PointerTargets(Input.mousePosition);
+            GameObject[] hits = Input.GetMouseButtonDown(0) ? PointerTargets(Input.mousePosition) : null;
             for (int i = 0; i < 2; i++)
             {
                 if (Input.GetMouseButtonDown(0))
