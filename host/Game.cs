@@ -40,12 +40,18 @@ namespace SmooshyHost
             return Engine.AllGameObjects().LastOrDefault(go => go.name == name && go.activeInHierarchy);
         }
 
+        // The newest active, enabled control of that kind on an object of that name.
+        private static T Control<T>(string name, Func<T, bool> usable) where T : Behaviour
+        {
+            return Engine.AllGameObjects()
+                .Where(go => go.name == name && go.activeInHierarchy)
+                .Select(go => go.GetComponent<T>())
+                .LastOrDefault(c => c != null && c.enabled && usable(c));
+        }
+
         public static bool Press(string name)
         {
-            Button button = Engine.AllGameObjects()
-                .Where(go => go.name == name && go.activeInHierarchy)
-                .Select(go => go.GetComponent<Button>())
-                .LastOrDefault(b => b != null && b.enabled && b.interactable);
+            Button button = Control<Button>(name, b => b.interactable);
             if (button == null)
                 return false;
             button.onClick.Invoke();
@@ -77,10 +83,7 @@ namespace SmooshyHost
         // Holds (or lets go of) a control that the scene wires with an EventTrigger: its PointerDown (or PointerUp) entries run.
         public static bool Hold(string name, bool down)
         {
-            UnityEngine.EventSystems.EventTrigger trigger = Engine.AllGameObjects()
-                .Where(go => go.name == name && go.activeInHierarchy)
-                .Select(go => go.GetComponent<UnityEngine.EventSystems.EventTrigger>())
-                .LastOrDefault(t => t != null && t.enabled);
+            UnityEngine.EventSystems.EventTrigger trigger = Control<UnityEngine.EventSystems.EventTrigger>(name, t => true);
             if (trigger == null)
                 return false;
             var type = down ? UnityEngine.EventSystems.EventTriggerType.PointerDown : UnityEngine.EventSystems.EventTriggerType.PointerUp;

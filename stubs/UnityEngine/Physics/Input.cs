@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input, Touch and TouchPhase: one pointer (mouse button 0, "Fire1", a single touch) set by the host.
+// Stand-in for Unity's Input, Touch and TouchPhase: one pointer (mouse button 0, "Fire1", a single touch) or several fingers, set by the host.
 using System;
 
 namespace UnityEngine
@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static Vector3 nextPosition, position, lastPosition;
+        static Vector3 nextPosition, position;
         static bool nextHeld, held, wasHeld;
         static Vector3[] nextTouches = new Vector3[0], fingers = new Vector3[0], lastFingers = new Vector3[0];
 
@@ -27,7 +27,7 @@ namespace UnityEngine
         // Forgets the pointer and the physics world's contacts and clicks (Engine.Reset calls it).
         public static void Reset()
         {
-            nextPosition = position = lastPosition = Vector3.zero;
+            nextPosition = position = Vector3.zero;
             nextHeld = held = wasHeld = false;
             nextTouches = fingers = lastFingers = new Vector3[0];
             PhysicsWorld.Clear();
@@ -35,12 +35,11 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            lastPosition = position;
             wasHeld = held;
             position = nextPosition;
             held = nextHeld;
             lastFingers = fingers;
-            fingers = nextTouches;
+            fingers = nextTouches.Length > 0 ? nextTouches : held ? new[] { position } : new Vector3[0];
         }
 
         public static Vector3 mousePosition => position;
@@ -51,22 +50,16 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) => name == "Fire1" && GetMouseButtonDown(0);
         public static bool GetButtonUp(string name) => name == "Fire1" && GetMouseButtonUp(0);
 
-        static int Fingers => Math.Max(fingers.Length, lastFingers.Length);
-        public static int touchCount => Fingers > 0 ? Fingers : held || wasHeld ? 1 : 0;
+        public static int touchCount => Math.Max(fingers.Length, lastFingers.Length);
         public static Touch[] touches { get { Touch[] all = new Touch[touchCount]; for (int i = 0; i < all.Length; i++) all[i] = GetTouch(i); return all; } }
 
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
-            if (Fingers > 0)
-            {
-                bool down = index < fingers.Length, was = index < lastFingers.Length;
-                Vector3 at = down ? fingers[index] : lastFingers[index];
-                TouchPhase state = !down ? TouchPhase.Ended : !was ? TouchPhase.Began : at != lastFingers[index] ? TouchPhase.Moved : TouchPhase.Stationary;
-                return new Touch { position = at, deltaPosition = down && was ? (Vector2)(at - lastFingers[index]) : Vector2.zero, phase = state };
-            }
-            TouchPhase phase = !held ? TouchPhase.Ended : !wasHeld ? TouchPhase.Began : position != lastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { position = position, deltaPosition = wasHeld ? (Vector2)(position - lastPosition) : Vector2.zero, phase = phase };
+            bool down = index < fingers.Length, was = index < lastFingers.Length;
+            Vector3 at = down ? fingers[index] : lastFingers[index];
+            TouchPhase phase = !down ? TouchPhase.Ended : !was ? TouchPhase.Began : at != lastFingers[index] ? TouchPhase.Moved : TouchPhase.Stationary;
+            return new Touch { position = at, deltaPosition = down && was ? (Vector2)(at - lastFingers[index]) : Vector2.zero, phase = phase };
         }
     }
 }
