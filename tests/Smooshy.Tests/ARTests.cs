@@ -13,7 +13,6 @@ namespace Smooshy.Tests
     {
         private static GameObject Pet => GameObject.FindGameObjectWithTag("SmooshyMushy");
         private static SmooshyState State => Pet.GetComponent<SmooshyMushy>().state;
-        private static string Text(string name) => Game.Find(name).GetComponent<TMP_Text>().text;
 
         // From the home screen into AR, the camera finds the floor and the pet is placed there.
         private void Placed(bool fresh = true)

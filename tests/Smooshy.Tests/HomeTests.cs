@@ -52,7 +52,6 @@ namespace Smooshy.Tests
         protected static UIManager UI => GameObject.FindGameObjectWithTag("UIManager").GetComponent<UIManager>();
         protected static SmooshyMushy Pet => UI.smooshy.GetComponent<SmooshyMushy>();
         protected static int Pref(string key) => PlayerPrefs.GetInt(key);
-        protected static string Text(string name) => Game.Find(name).GetComponent<TMP_Text>().text;
     }
 
     public class HomeTests : HomeWorld

@@ -161,11 +161,6 @@ namespace Smooshy.Tests
             Game.Frames(1);
         }
 
-        protected static string Text(string name)
-        {
-            return Game.Find(name).GetComponent<TMP_Text>().text;
-        }
-
         protected static List<T> Active<T>() where T : Component
         {
             return Engine.AllGameObjects().Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using SmooshyHost;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,8 +19,6 @@ namespace Smooshy.Tests
         }
 
         protected static T The<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-
-        protected static string Text(string name) => Game.Find(name).GetComponent<TMP_Text>().text;
 
         protected static bool Shown(string name) => Game.Find(name) != null;
 

@@ -19,5 +19,7 @@ namespace Smooshy.Tests
             AppManager.showRedeemAnnounceScreen = AppManager.pointAtARButton = AppManager.hasShownSaleScreenWhenOutOfCandy = false;
             Game.Start(save, scene);
         }
+
+        protected static string Text(string name) => Game.Find(name).GetComponent<TMPro.TMP_Text>().text;
     }
 }
