@@ -7,27 +7,27 @@ public class AnalyticsManager : MonoBehaviour
 {
     public void ReportTutorialStepCompleted(string step)
     {
-        Analytics.CustomEvent("tutorial_step_completed", new Dictionary<string, object> { { "step", step } });
+        Report("tutorial_step_completed", "step", step);
     }
 
     public void ReportMinigamePlayed(string minigameName)
     {
-        Analytics.CustomEvent("minigame_played", new Dictionary<string, object> { { "minigame", minigameName } });
+        Report("minigame_played", "minigame", minigameName);
     }
 
     public void ReportAdPlayed(string placement)
     {
-        Analytics.CustomEvent("ad_played", new Dictionary<string, object> { { "placement", placement } });
+        Report("ad_played", "placement", placement);
     }
 
     public void ReportARModeStarted(string mode)
     {
-        Analytics.CustomEvent("ar_mode_started", new Dictionary<string, object> { { "mode", mode } });
+        Report("ar_mode_started", "mode", mode);
     }
 
     public void ReportLevelUp(int level)
     {
-        Analytics.CustomEvent("level_up", new Dictionary<string, object> { { "level", level } });
+        Report("level_up", "level", level);
     }
 
     public void ReportInAppPurchase(string currencyName, float price, string productId, int amount, string currencyCode, string purchaseData, string receipt)
@@ -49,26 +49,31 @@ public class AnalyticsManager : MonoBehaviour
 
     public void ReportCostumePurchased(int costumeId)
     {
-        Analytics.CustomEvent("costume_purchased", new Dictionary<string, object> { { "costume", costumeId } });
+        Report("costume_purchased", "costume", costumeId);
     }
 
     public void ReportDailyChallengeCompleted(int streak)
     {
-        Analytics.CustomEvent("daily_challenge_completed", new Dictionary<string, object> { { "streak", streak } });
+        Report("daily_challenge_completed", "streak", streak);
     }
 
     public void ReportShopQuestionCorrect(string question)
     {
-        Analytics.CustomEvent("shop_question_correct", new Dictionary<string, object> { { "question", question } });
+        Report("shop_question_correct", "question", question);
     }
 
     public void ReportShopQuestionIncorrect(string question)
     {
-        Analytics.CustomEvent("shop_question_incorrect", new Dictionary<string, object> { { "question", question } });
+        Report("shop_question_incorrect", "question", question);
     }
 
     public void ReportNotificationClicked(string notificationType)
     {
-        Analytics.CustomEvent("notification_clicked", new Dictionary<string, object> { { "type", notificationType } });
+        Report("notification_clicked", "type", notificationType);
+    }
+
+    private void Report(string eventName, string key, object value)
+    {
+        Analytics.CustomEvent(eventName, new Dictionary<string, object> { { key, value } });
     }
 }
