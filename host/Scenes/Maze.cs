@@ -17,11 +17,11 @@ namespace SmooshyHost
             Transform canvas = Round(game).transform;
 
             Transform maze = Kit.Field(game, "maze", world).transform;
-            MazeBox("floor", new Vector3(0f, -0.01f, 0f), new Vector3(0.6f, 0.02f, 0.6f), maze);
+            BoxObject("floor", new Vector3(0f, -0.01f, 0f), new Vector3(0.6f, 0.02f, 0.6f), maze);
             for (int i = 0; i < 4; i++)
             {
                 Vector3 side = Quaternion.Euler(0f, 90f * i, 0f) * new Vector3(0f, 0.025f, 0.3f);
-                MazeBox("wall" + (i + 1), side, i % 2 == 0 ? new Vector3(0.6f, 0.05f, 0.02f) : new Vector3(0.02f, 0.05f, 0.6f), maze);
+                BoxObject("wall" + (i + 1), side, i % 2 == 0 ? new Vector3(0.6f, 0.05f, 0.02f) : new Vector3(0.02f, 0.05f, 0.6f), maze);
             }
             Kit.Field(game, "playerSpawn", maze).transform.localPosition = new Vector3(0f, 0.03f, 0f);
             Transform spawns = Kit.Field(game, "objectiveSpawns", maze).transform;
@@ -48,11 +48,6 @@ namespace SmooshyHost
             foreach (string label in new[] { "timerText", "scoreText", "tapToStartText" })
                 Kit.Label(game, label, panel, label == "tapToStartText" ? "Tap to start" : "");
             Kit.Button("resetButton", panel, game.ResetToSetupMenu);
-        }
-
-        private static void MazeBox(string name, Vector3 position, Vector3 size, Transform parent)
-        {
-            Kit.Obj(name, position, parent).AddComponent<BoxCollider>().size = size;
         }
 
         private static GameObject MazePrefab(MushyMazeController game, string field, string tag)

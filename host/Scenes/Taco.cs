@@ -28,9 +28,9 @@ namespace SmooshyHost
 
             GameObject basket = Kit.Obj("basket", new Vector3(0f, -0.5f, 11f));
             Kit.Set(game, "basketBottom", Kit.Obj("basketBottom", basket.transform).AddComponent<SpriteRenderer>());
-            TacoBox("HitChecker", Vector3.zero, new Vector3(2f, 0.2f, 2f), basket.transform);
-            TacoBox("BasketSoundCheck", new Vector3(0f, 0.8f, 0f), new Vector3(2f, 0.6f, 2f), basket.transform).isTrigger = true;
-            TacoBox("ground", new Vector3(0f, -4.5f, 20f), new Vector3(40f, 1f, 60f), null);
+            BoxObject("HitChecker", Vector3.zero, new Vector3(2f, 0.2f, 2f), basket.transform);
+            BoxObject("BasketSoundCheck", new Vector3(0f, 0.8f, 0f), new Vector3(2f, 0.6f, 2f), basket.transform).isTrigger = true;
+            BoxObject("ground", new Vector3(0f, -4.5f, 20f), new Vector3(40f, 1f, 60f), null);
 
             GameObject pool = Kit.Field(game, "tacoPool", t);
             for (int i = 0; i < 3; i++)
@@ -45,7 +45,8 @@ namespace SmooshyHost
             }
         }
 
-        private static BoxCollider TacoBox(string name, Vector3 position, Vector3 size, Transform parent)
+        // An object at a place with a box collider of that size.
+        private static BoxCollider BoxObject(string name, Vector3 position, Vector3 size, Transform parent)
         {
             BoxCollider box = Kit.Obj(name, position, parent).AddComponent<BoxCollider>();
             box.size = size;
