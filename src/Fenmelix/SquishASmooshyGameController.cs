@@ -180,7 +180,8 @@ public class SquishASmooshyGameController : MiniGameController
                 SquishASmooshyGameMole baddy = GetInactiveBaddy();
                 baddy.transform.parent = null;
                 scaleMult *= STD_BADDY_SCALE;
-                pos.AddMole(GetInactiveBaddy());
+                baddy.transform.localScale = new Vector3(scaleMult, scaleMult, scaleMult);
+                pos.AddMole(baddy);
             }
 
         }

@@ -173,7 +173,7 @@ namespace Smooshy.Tests
             return Game.Find(name) != null;
         }
 
-        // Taps the moles (smooshies or baddies) as they show, up to count of them; returns how many were tapped.
+        // Taps the moles (smooshies or baddies) as they show, each at its row's size, up to count of them; returns how many were tapped.
         protected static int Squish(bool baddies, int count)
         {
             int tapped = 0;
@@ -185,6 +185,7 @@ namespace Smooshy.Tests
                     Game.Frames(1);
                     continue;
                 }
+                Assert.Equal((baddies ? .3f : .25f) * new[] { .625f / .95f, 1f, .75f / .95f }[mole.position.sortingLayer - 1], mole.transform.lossyScale.x, 3);
                 Game.Tap(mole.transform.position);
                 tapped++;
             }
