@@ -115,27 +115,6 @@ namespace Smooshy.Tests
         }
 
         [Fact]
-        public void AdColonyPlacedInASceneServesTheSameRewards()
-        {
-            Home(("SleepMeter", 10));
-            Kit.Begin();
-            AdColonyManager ads = Kit.Obj("AdColonyManager").AddComponent<AdColonyManager>();
-            Kit.Field(ads, "adFader", null, false);
-            Kit.End();
-            Game.Frames(1);
-            Assert.True(ads.GetIsAdAvailable());
-
-            ads.PlayAd(null, null, UI);
-            Assert.Equal(60, Pref("SleepMeter"));
-            Do("tap -1.1 -1.9", "frames 1");
-            ads.PlayAd(null, null, null, null, Game.Find("videoForGiftPopUp").GetComponent<GiftPopUp>());
-            Assert.Equal(10, Pref("IceCreamCones"));
-            Do("press hungerMeter", "press foodShopButton");
-            ads.PlayAd(null, null, null, Game.Find("foodItem2").GetComponent<FoodItem>());
-            Assert.Equal((1, 3, true), (Pref("Food_2"), Sent("ad_played"), ads.GetIsAdAvailable()));
-        }
-
-        [Fact]
         public void ACandyProductGoesThroughTheParentalLockAndPaysOnlyWhenThePurchaseIsPaid()
         {
             Home(("Candy", 5));

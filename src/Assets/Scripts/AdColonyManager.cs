@@ -21,8 +21,7 @@ public class AdColonyManager : MonoBehaviour {
 
     void Start()
     {
-        RegisterForAdsCallbacks();
-        ConfigureAds();
+        
     }
 
 	void Update ()
