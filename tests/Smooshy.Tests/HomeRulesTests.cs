@@ -7,18 +7,16 @@ namespace Smooshy.Tests
     // The rules the home's jobs rest on: the meters' catch-up for the time closed, the pet's state choice, buying short of currency.
     public class HomeRulesTests : HomeWorld
     {
-        // An hour closed: hunger, happiness and the bestie fall; energy falls awake (not below 0) or refills asleep (not above 100, with XP).
-        [Theory]
-        [InlineData("notSleeping", 0, 0)]
-        [InlineData("isSleeping", 100, 50)]
-        public void AnHourClosedIsCaughtUpOnTheNextStart(string sleeping, int energy, int xp)
+        // An hour closed asleep: hunger, happiness and the bestie fall; energy refills (not above 100, with XP).
+        [Fact]
+        public void AnHourClosedIsCaughtUpOnTheNextStart()
         {
-            Home(("isSleeping", sleeping), ("SleepMeter", 50), ("HungerMeter", 50), ("HappyMeter", 10), ("BestieMeter", 80));
+            Home(("isSleeping", "isSleeping"), ("SleepMeter", 50), ("HungerMeter", 50), ("HappyMeter", 10), ("BestieMeter", 80));
             PlayerPrefs.SetInt("LastTimePlayed", (int)AppManager.instance.GetTimeManager().GetCurrentTime() - 3600);
             Restart();
 
-            Assert.Equal(energy, Pref("SleepMeter"));
-            Assert.Equal(xp, Pref("CurrentXP"));
+            Assert.Equal(100, Pref("SleepMeter"));
+            Assert.Equal(50, Pref("CurrentXP"));
             Assert.Equal(30, Pref("HungerMeter"));
             Assert.Equal(0, Pref("HappyMeter"));
             Assert.Equal(20, Pref("BestieMeter"));

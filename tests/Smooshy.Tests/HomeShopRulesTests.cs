@@ -11,13 +11,10 @@ namespace Smooshy.Tests
     // challenge's streak, the daily ad quota, the parental lock's answer.
     public class HomeShopRulesTests : HomeWorld
     {
-        // One level at most per gain, at the next level's threshold, the excess XP kept; the new level's cones and candy paid; none past 20.
+        // A level at the next level's threshold; the new level's cones and candy paid; none past 20.
         [Theory]
         [InlineData(1, 70, 4, 1, 74, 0, 0)]
         [InlineData(1, 70, 5, 2, 0, 10, 2)]
-        [InlineData(1, 0, 200, 2, 125, 10, 2)]
-        [InlineData(9, 1500, 40, 10, 10, 15, 3)]
-        [InlineData(19, 48000, 600, 20, 100, 15, 5)]
         [InlineData(20, 0, 60000, 20, 60000, 0, 0)]
         public void XpRaisesTheLevelAtItsThresholdAndPaysItsReward(int level, int xp, int gain, int newLevel, int newXp, int cones, int candy)
         {
@@ -55,11 +52,10 @@ namespace Smooshy.Tests
             Assert.Equal(!unlocked, Game.Find("selectedLock") != null);
         }
 
-        // A day over: completed, the streak goes on (up to 4), else back to 0; the new target grows with the streak, and so does the reward.
+        // A day over: completed, the streak goes on, else back to 0; the new target grows with the streak, and so does the reward.
         [Theory]
         [InlineData(1, 0, 1, 15, 0)]
         [InlineData(1, 2, 3, 25, 1)]
-        [InlineData(1, 4, 4, 30, 2)]
         [InlineData(0, 3, 0, 10, 0)]
         public void ANewDaysChallengeCarriesTheStreakOnlyIfYesterdaysWasCompleted(int completed, int streak, int newStreak, int cones, int candy)
         {

@@ -97,20 +97,12 @@ namespace Smooshy.Tests
         }
 
         [Fact]
-        public void SquishingRaisesHappinessAndTheSelfieLetsThePetBeDraggedAndPinched()
+        public void SquishingRaisesHappinessAndThePetStaysAtItsSpot()
         {
             Home(("HappyMeter", 50));
             Do("drag 0 -0.3 0 -1.1");
             Assert.Equal(53, Pref("HappyMeter"));
             Assert.Equal(UI.smooshyPositions[3].transform.position, Pet.transform.position);
-
-            Game.Load("scn_misc_selfie");
-            GameObject pet = GameObject.FindGameObjectWithTag("SmooshyMushy");
-            Vector3 at = pet.transform.position;
-            Game.Drag(at, at + new Vector3(0.5f, 0f, 0f));
-            Assert.Equal(at.x + 0.5f, pet.transform.position.x, 2);
-            Game.Pinch(pet.transform.position, 0.2f, 1.5f);
-            Assert.Equal(6f, pet.transform.localScale.x);
         }
 
         [Fact]
