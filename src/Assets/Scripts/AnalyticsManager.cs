@@ -1,4 +1,3 @@
-// Sends the game's events to Unity Analytics as custom events.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;

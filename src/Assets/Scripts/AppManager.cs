@@ -1,4 +1,3 @@
-// The persistent app object: holds the managers, sets up the save data on a first run.
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 

@@ -1,4 +1,3 @@
-// The smooshy's animation states; SmooshyMushy.SetState maps each one to an Animator state.
 public enum SmooshyState
 {
     Idle,

@@ -1,4 +1,3 @@
-// The app's music (one looping clip at a time) and its interface sound effects.
 using UnityEngine;
 
 public class UISoundsPlayer : MonoBehaviour

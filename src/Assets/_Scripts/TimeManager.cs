@@ -1,4 +1,3 @@
-// Unix time, and the time the app was last played, so MeterManager can apply the time spent away.
 using System;
 using UnityEngine;
 
