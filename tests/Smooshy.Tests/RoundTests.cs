@@ -113,6 +113,17 @@ namespace Smooshy.Tests
             Assert.True(Shown("instText"));
         }
 
+        // Starts run before the first frame's input, so a tap straight after the scene loads starts the round.
+        [Fact]
+        public void ATapOnTheFirstFrameOfALoadedGameStartsTheRound()
+        {
+            Start("scn_master");
+            SceneManager.LoadScene("scn_minigame_bestie-tower");
+            Game.Frames(1);
+            Game.Tap(Vector3.zero);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<TowerGamePiece>(), p => p.BeingShown());
+        }
+
         [Fact]
         public void QuittingGoesBackToTheHomeScene()
         {

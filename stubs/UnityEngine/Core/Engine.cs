@@ -32,6 +32,7 @@ namespace UnityEngine
         {
             Time.Advance(FrameTime);
             Input.BeginFrame();
+            RunStarts();
             Run(components.ToArray(), FixedUpdate);
             PhysicsWorld.Step(Time.deltaTime);
             PhysicsWorld.SendMouseEvents();
