@@ -72,6 +72,15 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void ABoughtCostumeThatThePetCantWearIsNotPutOn()
+        {
+            Home(("Candy", 30));
+            Do("press wardrobeButton", "press costumeButton3", "press buyButton");
+            Assert.Equal(1, Pref("Costume_3"));
+            Assert.Null(Pet.GetComponentInChildren<Costume>());
+        }
+
+        [Fact]
         public void TheBestieTakesItsSpotInEachRoomJumpsWithASoundWhenTappedAndDances()
         {
             Home(("BestieMeter", 10));

@@ -41,7 +41,11 @@ public class CustomizationUIManager : MonoBehaviour
         celebrationParticles.Play();
 
         SmooshyMushy smooshy = GetSmooshy();
-        smooshy.SetCostume(PlayerPrefs.GetInt("EquippedCostume"));
+        SmooshyManager smooshyManager = AppManager.instance.GetSmooshyManager();
+        if (System.Array.IndexOf(smooshyManager.GetCompatibleCostumes(smooshyManager.GetEquippedSmooshy()), PlayerPrefs.GetInt("EquippedCostume")) >= 0)
+        {
+            smooshy.SetCostume(PlayerPrefs.GetInt("EquippedCostume"));
+        }
         smooshy.SetState(SmooshyState.Happy);
     }
 
