@@ -66,6 +66,7 @@ namespace SmooshyHost
             Kit.Field<TextMeshProUGUI>(petShop, "selectedPrice", selected);
             Kit.Field<Image>(petShop, "selectedImage", selected);
             Text("lockedText", Kit.Field(petShop, "selectedLock", selected, false).transform);
+            Btn("normalSelectedBuyButton", selected, petShop.NormalSelectedBuyButtonPressed);
             Btn("normalSelectedExitButton", selected, () => petShop.NormalSelectedExitButtonPressed(true));
             for (int i = 0; i < 21; i++)
             {

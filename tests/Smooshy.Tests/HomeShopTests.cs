@@ -81,6 +81,20 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void TheSmooshyShopSellsForCandyAndConesThenEquipsTheBestieAndTheSmooshyOutOfTheLootBox()
+        {
+            Home(("PlayerLevel", 6), ("Candy", 90), ("IceCreamCones", 500));
+            Do("press smooshyShopButton", "press smooshyShopItem0", "press normalSelectedBuyButton", "press smooshyShopItem5", "press normalSelectedBuyButton",
+                "press bestieShopItem3", "press normalSelectedBuyButton");
+            Assert.Equal((15, 0, 1, 1, 1), (Pref("Candy"), Pref("IceCreamCones"), Pref("Smooshy_0"), Pref("Smooshy_5"), Pref("Bestie_3")));
+
+            Do("press normalSelectedBuyButton");
+            Assert.Equal((3, "Chessie Chocolate(Clone)"), (Pref("EquippedBestie"), UI.bestie.name));
+            Do("press smooshyShopButton", "press smooshyShopItem0", "press normalSelectedBuyButton", "tap 0 -0.7", "wait 2.8");
+            Assert.Equal((0, "Babsy Bear(Clone)", SmooshyState.LootBox), (Pref("EquippedSmooshy"), Pet.name, Pet.state));
+        }
+
+        [Fact]
         public void TheBestieTakesItsSpotInEachRoomJumpsWithASoundWhenTappedAndDances()
         {
             Home(("BestieMeter", 10));
