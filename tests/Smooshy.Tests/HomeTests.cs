@@ -133,6 +133,17 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void TimeInTheBackgroundIsTakenFromTheMetersWhenTheAppComesBack()
+        {
+            Home(("SleepMeter", 90));
+            Game.Focus(false);
+            int away = Pref("LastTimePlayed") - 52;
+            PlayerPrefs.SetInt("LastTimePlayed", away);
+            Game.Focus(true);
+            Assert.Equal((88, true), (Pref("SleepMeter"), Pref("LastTimePlayed") >= away + 52));
+        }
+
+        [Fact]
         public void TheLampPutsThePetToSleepAndEnergyRefillsAlsoByAdAndCandy()
         {
             Home(("SleepMeter", 10), ("Candy", 5));

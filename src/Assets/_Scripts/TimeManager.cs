@@ -34,6 +34,11 @@ public class TimeManager : MonoBehaviour
         {
             SaveLastTimePlayed();
         }
+        else
+        {
+            GetComponent<MeterManager>().CalculateMeterChanges();
+            SaveLastTimePlayed();
+        }
     }
 
     private void OnApplicationQuit()
