@@ -88,8 +88,8 @@ namespace SmooshyHost
             LevelProgressWheel wheel = level.AddComponent<LevelProgressWheel>();
             wheel.progressFill = Kit.Field<Image>(wheel, "progressFill");
             wheel.label = Kit.Field<TextMeshProUGUI>(wheel, "label");
-            FieldButton("candyContainerButton", top, () => ui.SwitchAdditionalScreen("CandyShopScreen"));
-            FieldButton("iceCreamContainerButton", top, () => ui.SwitchAdditionalScreen("CandyShopScreen"));
+            Kit.Label("candyCount", FieldButton("candyContainerButton", top, () => ui.SwitchAdditionalScreen("CandyShopScreen")).transform);
+            Kit.Label("iceCreamCount", FieldButton("iceCreamContainerButton", top, () => ui.SwitchAdditionalScreen("CandyShopScreen")).transform);
             Btn("smooshyShopButton", top, ui.OpenSmooshyShop);
 
             Transform happy = Page("happyScreen", panel);

@@ -56,6 +56,7 @@ namespace SmooshyHost
             foreach (string label in new[] { "dailyChallengeDescription", "dailyChallengeTimeLeft", "dailyChallengeConesReward", "dailyChallengeCandyReward" })
                 Kit.Field<TextMeshProUGUI>(ui, label, challenge);
             Text("collectText", FieldButton("collectDailyRewardButton", challenge, ui.CollectDailyReward, false).transform);
+            Btn("playDailyChallengeButton", challenge, ui.PlayDailyChallenge);
             FieldButton("playminiGameScreenExitButton", games, ui.CloseMinigameScreen);
 
             Transform pets = Page("smooshyShopScreen", canvas);
@@ -78,11 +79,8 @@ namespace SmooshyHost
 
             Transform candy = Page("candyShopScreen", canvas);
             Text("candyShopTitle", candy);
-            for (int i = 0; i < 4; i++)
-            {
-                int product = i;
-                Btn("candyProduct" + i, candy, () => ui.BuyCandyProduct(product));
-            }
+            Kit.Set(ui, "candyProductLabels", Enumerable.Range(0, 4)
+                .Select(i => Kit.Label("candyProductLabels" + i, Btn("candyProduct" + i, candy, () => ui.BuyCandyProduct(i)).transform)).ToArray());
             Btn("candyShopExitButton", candy, () => ui.SwitchAdditionalScreen(""));
 
             Transform parentalLock = Page("parentalLockScreen", canvas);
@@ -115,6 +113,8 @@ namespace SmooshyHost
             Text("settingsTitle", settings);
             Text("languageLabel", settings);
             language = new[] { Btn("previousLanguageButton", settings, languages.PreviousLanguage), Btn("nextLanguageButton", settings, languages.NextLanguage) };
+            Kit.Label(ui, "musicSwitchLabel", Btn("musicSwitch", settings, () => ui.SwitchSetting("musicOn")).transform);
+            Kit.Label(ui, "notificationsSwitchLabel", Btn("notificationsSwitch", settings, () => ui.SwitchSetting("notificationsOn")).transform);
             Btn("redeemButton", settings, () => ui.SwitchAdditionalScreen("RedeemScreen"));
             TextMeshProUGUI links = Kit.Label("linksText", settings, "<link=\"https://www.smooshymushy.com/privacy\">Privacy Policy</link>");
             links.gameObject.AddComponent<OpenHyperlinks>();
@@ -156,7 +156,8 @@ namespace SmooshyHost
                 RectTransform tile = Rect("tiles" + i, scroll.content);
                 tile.anchoredPosition = new Vector2(0f, 150f * i + 100f);
                 tile.gameObject.AddComponent<Image>();
-                tile.gameObject.AddComponent<Button>();
+                int tileLevel = i + 1;
+                tile.gameObject.AddComponent<Button>().onClick.AddListener(() => { ui.newLevelPopUP.SetActive(true); ui.newLevelPopUP.GetComponent<NewLevelPopUpScreen>().CreateNewPopup(tileLevel); });
                 level.tiles[i] = tile.gameObject;
                 level.presents[i] = Kit.Obj("presents" + i, tile);
                 level.checks[i] = Kit.Obj("checks" + i, tile, null, false);

@@ -39,6 +39,29 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void TheTopPanelShowsCandyAndConesAndALevelsRewardOnlyOnceItsGiftHasOpened()
+        {
+            Home(("Candy", 3), ("IceCreamCones", 4), ("CurrentXP", 70));
+            Assert.Equal(("3", "4"), (Text("candyCount"), Text("iceCreamCount")));
+            AppManager.instance.GetLevelManager().UpdateXP(5);
+            Do("wait 3");
+            Assert.Equal(("3", "4", 5), (Text("candyCount"), Text("iceCreamCount"), Pref("Candy")));
+            Do("wait 3");
+            Assert.Equal(("5", "14"), (Text("candyCount"), Text("iceCreamCount")));
+        }
+
+        [Fact]
+        public void ALevelTileOpensItsLevelsPopUpOverTheLevelScreenAndATileNotReachedDoesNothing()
+        {
+            Home(("PlayerLevel", 3));
+            Do("press levelScreenButton", "press tiles1");
+            Assert.Equal(("2", "Unlocked"), (Text("levelLabel"), Text("titleLabel")));
+            Do("press newLevelCloseButton");
+            Assert.True(Open("levelScreen") && !Open("newLevelPopUP"));
+            Assert.False(Game.Press("tiles3"));
+        }
+
+        [Fact]
         public void TheTutorialsLootBoxShakesOpensOnATapAndTheNewSmooshyComesOut()
         {
             Start("scn_master");
@@ -100,6 +123,17 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void TheHomeOpensOnTheDailyChallengeOnceASessionAndItsPlayButtonStartsTodaysGame()
+        {
+            Home(("DailyChallenge_ID", 3), ("SleepMeter", 60));
+            Game.Start(save, "scn_master");
+            Do("frames 2", "press playDailyChallengeButton");
+            Assert.Equal("scn_minigame_memory", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Game.Load("scn_master");
+            Assert.True(Open("meterPanel") && !Open("minigameScreen"));
+        }
+
+        [Fact]
         public void RewardedAdsGiveTheGiftInTheRoomOnceADayAndTheAdFood()
         {
             Home();
@@ -149,6 +183,18 @@ namespace Smooshy.Tests
             var purchase = Analytics.SentEvents.Single(e => e.name == "in_app_purchase").data;
             Assert.Equal(("candy_25", 25, 1.99f), (purchase["product_id"], purchase["amount"], purchase["price"]));
             Assert.True(Open("candyShopScreen"));
+        }
+
+        [Fact]
+        public void TheCandyShopShowsEachProductsNameAndPriceAndAgainAfterAPurchase()
+        {
+            Home();
+            Do("press candyContainerButton");
+            Assert.Equal(("10 Candy - 0.99 USD", "150 Candy - 7.99 USD"), (Text("candyProductLabels0"), Text("candyProductLabels3")));
+            NPBinding.Billing.PayNextPurchase();
+            Buy();
+            Assert.Equal((25, false), (Pref("Candy"), AppManager.instance.GetCandyShopManager().reloadCandyShopScreen));
+            Assert.Equal("25 Candy - 1.99 USD", Text("candyProductLabels1"));
         }
 
         // The candy shop's second product, the parental lock's sum answered, the agreement accepted.
@@ -214,6 +260,19 @@ namespace Smooshy.Tests
             Assert.Empty(NPBinding.NotificationService.ScheduledNotifications);
             NPBinding.NotificationService.LaunchWith(sent[1]);
             Assert.Equal(sent[1].UserInfo["typeOfNotification"], Analytics.SentEvents.Single(e => e.name == "notification_clicked").data["type"]);
+        }
+
+        [Fact]
+        public void TheSettingsSwitchMusicAndNotificationsOffAndOnAndShowTheirState()
+        {
+            Home();
+            AudioSource music = Game.Find("musicAS").GetComponent<AudioSource>();
+            Do("press levelScreenButton", "press settingsButton", "press musicSwitch", "press notificationsSwitch");
+            Assert.Equal(("Music Off", "Notifications Off", 0, 0, true), (Text("musicSwitchLabel"), Text("notificationsSwitchLabel"), Pref("musicOn"), Pref("notificationsOn"), music.mute));
+            Game.Quit();
+            Assert.Empty(NPBinding.NotificationService.ScheduledNotifications);
+            Do("press musicSwitch");
+            Assert.Equal(("Music On", 1, false), (Text("musicSwitchLabel"), Pref("musicOn"), music.mute));
         }
 
         [Fact]

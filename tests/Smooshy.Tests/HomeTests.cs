@@ -28,6 +28,7 @@ namespace Smooshy.Tests
         {
             Game.Start(save, "scn_master");
             Game.Frames(2);
+            Game.Press("playminiGameScreenExitButton"); // a session opens on the daily challenge
         }
 
         // Host commands, as a player types them; each must find what it acts on.

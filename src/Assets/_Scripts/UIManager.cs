@@ -65,6 +65,9 @@ public class UIManager : MonoBehaviour
     [SerializeField] private GameObject parentalAgreementScreen;
     [SerializeField] private GameObject redeemScreen;
     [SerializeField] private GameObject settingsScreen;
+    [SerializeField] private TextMeshProUGUI[] candyProductLabels;
+    [SerializeField] private TextMeshProUGUI musicSwitchLabel;
+    [SerializeField] private TextMeshProUGUI notificationsSwitchLabel;
 
     [Header("Pop-ups")]
     public GameObject gdprPopUp;
@@ -141,6 +144,13 @@ public class UIManager : MonoBehaviour
             AppManager.pointAtARButton = false;
             arButtonPointer.SetActive(true);
         }
+
+        DailyChallengeManager dailyChallengeManager = AppManager.instance.GetDailyChallengeManager();
+        if (!dailyChallengeManager.HasShownDailyChallengeToday())
+        {
+            dailyChallengeManager.SetShownDailyChallenge();
+            OpenMinigameScreen();
+        }
     }
 
     IEnumerator StartTutorial()
@@ -172,6 +182,26 @@ public class UIManager : MonoBehaviour
             levelScreen.SetActive(true);
             levelScreen.GetComponent<LevelUIManager>().NewLevelTransition();
             CompleteTutorialStep(19);
+        }
+
+        // The counts keep their old values until the level's reward gift has opened
+        if (!levelManager.delayUpdatingCandyIceCream)
+        {
+            candyContainerButton.GetComponentInChildren<TextMeshProUGUI>(true).text = PlayerPrefs.GetInt("Candy").ToString();
+            iceCreamContainerButton.GetComponentInChildren<TextMeshProUGUI>(true).text = PlayerPrefs.GetInt("IceCreamCones").ToString();
+        }
+
+        CandyShopManager candyShopManager = AppManager.instance.GetCandyShopManager();
+        if (candyShopManager.reloadCandyShopScreen)
+        {
+            candyShopManager.reloadCandyShopScreen = false;
+            ShowCandyProducts();
+        }
+
+        if (settingsScreen.activeInHierarchy)
+        {
+            musicSwitchLabel.text = PlayerPrefs.GetInt("musicOn") == 1 ? "Music On" : "Music Off";
+            notificationsSwitchLabel.text = PlayerPrefs.GetInt("notificationsOn") == 1 ? "Notifications On" : "Notifications Off";
         }
 
         SmooshyMushy smooshyMushy = smooshy.GetComponent<SmooshyMushy>();
@@ -481,6 +511,12 @@ public class UIManager : MonoBehaviour
         UpdateDailyChallenge();
     }
 
+    public void PlayDailyChallenge()
+    {
+        DailyChallengeManager dailyChallengeManager = AppManager.instance.GetDailyChallengeManager();
+        PlayMinigame(dailyChallengeManager.GetChallengeSceneName(dailyChallengeManager.GetID()));
+    }
+
     public void PlayMinigame(string sceneName)
     {
         if (AppManager.instance.GetMeterManager().GetSleepPercentage() < 20)
@@ -537,6 +573,34 @@ public class UIManager : MonoBehaviour
         parentalAgreementScreen.SetActive(screenName == "ParentalAgreementScreen");
         redeemScreen.SetActive(screenName == "RedeemScreen");
         settingsScreen.SetActive(screenName == "SettingsScreen");
+
+        if (screenName == "CandyShopScreen")
+        {
+            ShowCandyProducts();
+        }
+    }
+
+    // Each candy shop product's name and price, once the billing products have come
+    private void ShowCandyProducts()
+    {
+        CandyShopManager candyShopManager = AppManager.instance.GetCandyShopManager();
+        if (candyShopManager.GetIsReady())
+        {
+            for (int i = 0; i < candyProductLabels.Length; i++)
+            {
+                candyProductLabels[i].text = candyShopManager.GetProducts()[i].Name + " - " + candyShopManager.GetProducts()[i].LocalizedPrice;
+            }
+        }
+    }
+
+    // The settings screen's switches: "musicOn" or "notificationsOn"; the music is muted or unmuted at once
+    public void SwitchSetting(string key)
+    {
+        PlayerPrefs.SetInt(key, 1 - PlayerPrefs.GetInt(key));
+        if (key == "musicOn")
+        {
+            AppManager.instance.SetMusicMixerOn(PlayerPrefs.GetInt(key) == 1);
+        }
     }
 
     // A candy shop product: the parental lock and agreement come before the purchase
