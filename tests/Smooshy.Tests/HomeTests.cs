@@ -28,6 +28,7 @@ namespace Smooshy.Tests
         {
             Game.Start(save, "scn_master");
             Game.Frames(2);
+            Game.Press("playminiGameScreenExitButton"); // a session opens on the daily challenge
         }
 
         // Host commands, as a player types them; each must find what it acts on.
@@ -122,6 +123,17 @@ namespace Smooshy.Tests
             Assert.Equal(29, Pref("HungerMeter"));
             Assert.Equal(0.29f, Game.Find("hungerMeter").GetComponent<HungerMeter>().slider.value, 3);
             Assert.Equal("20%", Game.Find("happyMeter").GetComponent<HappyMeter>().label.text);
+        }
+
+        [Fact]
+        public void TimeInTheBackgroundIsTakenFromTheMetersWhenTheAppComesBack()
+        {
+            Home(("SleepMeter", 90));
+            Game.Focus(false);
+            int away = Pref("LastTimePlayed") - 52;
+            PlayerPrefs.SetInt("LastTimePlayed", away);
+            Game.Focus(true);
+            Assert.Equal((88, true), (Pref("SleepMeter"), Pref("LastTimePlayed") >= away + 52));
         }
 
         [Fact]
