@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace AdColony
 {
-    public enum AdOrientationType { AdColonyOrientationPortrait, AdColonyOrientationLandscape, AdColonyOrientationAll }
+    public enum AdOrientationType { AdColonyOrientationPortrait }
 
     public class AppOptions
     {
@@ -19,10 +19,7 @@ namespace AdColony
         public bool ShowPostPopup { get; set; }
     }
 
-    public class Zone
-    {
-        public string Identifier { get; internal set; }
-    }
+    public class Zone { }
 
     public class InterstitialAd
     {
@@ -43,7 +40,7 @@ namespace AdColony
         {
             zones.Clear();
             zones.AddRange(zoneIds);
-            OnConfigurationCompleted?.Invoke(zones.ConvertAll(id => new Zone { Identifier = id }));
+            OnConfigurationCompleted?.Invoke(zones.ConvertAll(id => new Zone()));
         }
 
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)

@@ -10,8 +10,6 @@ namespace UnityEngine.Analytics
     {
         public static readonly List<(string name, IDictionary<string, object> data)> SentEvents = new List<(string, IDictionary<string, object>)>();
 
-        public static AnalyticsResult CustomEvent(string customEventName) { return CustomEvent(customEventName, null); }
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             if (string.IsNullOrEmpty(customEventName)) return AnalyticsResult.InvalidData;

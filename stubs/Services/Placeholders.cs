@@ -16,5 +16,5 @@ namespace UnityEngine.SpatialTracking
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum TimeScope { Today, Week, AllTime }
+    public enum TimeScope { }
 }

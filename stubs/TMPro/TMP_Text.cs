@@ -1,6 +1,5 @@
 // Stand-in for TextMesh Pro (TMP_Text, TextMeshPro, TextMeshProUGUI, TMP_InputField, TMP_FontAsset, link and character info): text and settings are kept; nothing is laid out or drawn.
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,11 +7,10 @@ namespace TMPro
 {
     public class TMP_FontAsset : UnityEngine.Object { }
 
-    public enum TMP_VertexDataUpdateFlags { None = 0, Vertices = 1, Uv0 = 2, Uv2 = 4, Uv4 = 8, Colors32 = 16, All = 255 }
+    public enum TMP_VertexDataUpdateFlags { All = 255 }
 
     public struct TMP_CharacterInfo
     {
-        public char character;
         public int materialReferenceIndex;
         public int vertexIndex;
         public bool isVisible;
@@ -25,12 +23,11 @@ namespace TMPro
 
     public struct TMP_LinkInfo
     {
-        internal string m_Id, m_Text;
+        internal string m_Id;
         public int linkTextfirstCharacterIndex;
         public int linkTextLength;
 
         public string GetLinkID() => m_Id;
-        public string GetLinkText() => m_Text;
     }
 
     public class TMP_TextInfo
@@ -44,7 +41,6 @@ namespace TMPro
         {
             var chars = new List<TMP_CharacterInfo>();
             var links = new List<TMP_LinkInfo>();
-            var visible = new StringBuilder();
             string linkId = null;
             int linkStart = 0;
             text = text ?? "";
@@ -61,14 +57,13 @@ namespace TMPro
                 }
                 if (tag == "/link" && linkId != null)
                 {
-                    links.Add(new TMP_LinkInfo { m_Id = linkId, m_Text = visible.ToString(linkStart, chars.Count - linkStart), linkTextfirstCharacterIndex = linkStart, linkTextLength = chars.Count - linkStart });
+                    links.Add(new TMP_LinkInfo { m_Id = linkId, linkTextfirstCharacterIndex = linkStart, linkTextLength = chars.Count - linkStart });
                     linkId = null;
                     i = end;
                     continue;
                 }
                 if (tag != null && (char.IsLetter(tag[0]) || tag[0] == '/' || tag[0] == '#') && !tag.Contains(" ")) { i = end; continue; }
-                chars.Add(new TMP_CharacterInfo { character = text[i], vertexIndex = chars.Count * 4, isVisible = !char.IsWhiteSpace(text[i]) });
-                visible.Append(text[i]);
+                chars.Add(new TMP_CharacterInfo { vertexIndex = chars.Count * 4, isVisible = !char.IsWhiteSpace(text[i]) });
             }
             characterInfo = chars.ToArray();
             linkInfo = links.ToArray();

@@ -1,25 +1,23 @@
 // Stand-in for VoxelBusters NativePlugins billing (in-app purchases): returns the products asked for and answers every purchase unpaid unless a test called PayNextPurchase.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
 {
-    public enum eBillingTransactionState { PURCHASED, FAILED, RESTORED, REFUNDED }
+    public enum eBillingTransactionState { PURCHASED, FAILED }
 
-    public enum eBillingTransactionVerificationState { NOT_CHECKED, SUCCESS, FAILED }
+    public enum eBillingTransactionVerificationState { NOT_CHECKED, SUCCESS }
 
     public class BillingProduct
     {
-        public BillingProduct(string name, string productIdentifier, float price, string currencyCode, bool isConsumable = true)
+        public BillingProduct(string name, string productIdentifier, float price, string currencyCode)
         {
             Name = name;
             ProductIdentifier = productIdentifier;
             Price = price;
             CurrencyCode = currencyCode;
             LocalizedPrice = price.ToString("0.00", CultureInfo.InvariantCulture) + " " + currencyCode;
-            IsConsumable = isConsumable;
         }
 
         public string Name { get; set; }
@@ -27,7 +25,6 @@ namespace VoxelBusters.NativePlugins
         public float Price { get; set; }
         public string LocalizedPrice { get; set; }
         public string CurrencyCode { get; set; }
-        public bool IsConsumable { get; set; }
     }
 
     public class BillingTransaction
@@ -35,10 +32,8 @@ namespace VoxelBusters.NativePlugins
         public string ProductIdentifier { get; internal set; }
         public eBillingTransactionState TransactionState { get; internal set; }
         public eBillingTransactionVerificationState VerificationState { get; internal set; }
-        public string TransactionIdentifier { get; internal set; }
         public string TransactionReceipt { get; internal set; }
         public string RawPurchaseData { get; internal set; }
-        public string Error { get; internal set; }
     }
 
     public class Billing
@@ -49,7 +44,6 @@ namespace VoxelBusters.NativePlugins
         public static event RequestForBillingProductsCompletion DidFinishRequestForBillingProductsEvent;
         public static event ProductPurchaseCompletion DidFinishProductPurchaseEvent;
 
-        private readonly HashSet<string> ownedProducts = new HashSet<string>();
         private bool payNextPurchase;
 
         public void PayNextPurchase() { payNextPurchase = true; }
@@ -62,9 +56,10 @@ namespace VoxelBusters.NativePlugins
                 DidFinishRequestForBillingProductsEvent?.Invoke((BillingProduct[])_products.Clone(), null);
         }
 
+        // Every product is consumable: none stays owned once bought.
         public bool IsProductPurchased(BillingProduct _product)
         {
-            return !_product.IsConsumable && ownedProducts.Contains(_product.ProductIdentifier);
+            return false;
         }
 
         public void BuyProduct(BillingProduct _product)
@@ -76,17 +71,14 @@ namespace VoxelBusters.NativePlugins
             {
                 transaction.TransactionState = eBillingTransactionState.PURCHASED;
                 transaction.VerificationState = eBillingTransactionVerificationState.SUCCESS;
-                transaction.TransactionIdentifier = Guid.NewGuid().ToString("N");
-                transaction.RawPurchaseData = "{\"orderId\":\"" + transaction.TransactionIdentifier + "\",\"productId\":\"" + _product.ProductIdentifier
+                transaction.RawPurchaseData = "{\"orderId\":\"" + Guid.NewGuid().ToString("N") + "\",\"productId\":\"" + _product.ProductIdentifier
                     + "\",\"purchaseToken\":\"" + Guid.NewGuid().ToString("N") + "\"}";
                 transaction.TransactionReceipt = Convert.ToBase64String(Guid.NewGuid().ToByteArray());
-                if (!_product.IsConsumable) ownedProducts.Add(_product.ProductIdentifier);
             }
             else
             {
                 transaction.TransactionState = eBillingTransactionState.FAILED;
                 transaction.VerificationState = eBillingTransactionVerificationState.NOT_CHECKED;
-                transaction.Error = "Payment not made.";
             }
             Debug.Log("Billing: " + _product.ProductIdentifier + " " + transaction.TransactionState);
             DidFinishProductPurchaseEvent?.Invoke(transaction);
@@ -94,7 +86,6 @@ namespace VoxelBusters.NativePlugins
 
         internal void Reset()
         {
-            ownedProducts.Clear();
             payNextPurchase = false;
             DidFinishRequestForBillingProductsEvent = null;
             DidFinishProductPurchaseEvent = null;

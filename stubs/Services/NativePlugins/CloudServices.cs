@@ -10,8 +10,6 @@ namespace VoxelBusters.NativePlugins
 
         public void SetLong(string _key, long _value) { longValues[_key] = _value; }
 
-        public long GetLong(string _key) { return longValues.TryGetValue(_key, out long value) ? value : 0; }
-
         public void Synchronise() { Debug.Log("CloudServices: synchronised " + longValues.Count + " values"); }
 
         internal void Reset() { longValues.Clear(); }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
 {
-    public enum eLeaderboardTimeScope { TODAY, WEEK, ALL_TIME }
+    public enum eLeaderboardTimeScope { ALL_TIME }
 
     public class LocalUser
     {

@@ -7,9 +7,9 @@ using UnityEngine;
 namespace VoxelBusters.NativePlugins
 {
     [Flags]
-    public enum NotificationType { NONE = 0, BADGE = 1, SOUND = 2, ALERT = 4 }
+    public enum NotificationType { BADGE = 1, SOUND = 2, ALERT = 4 }
 
-    public enum eNotificationRepeatInterval { NONE, MINUTE, HOUR, DAY, WEEK, MONTH, YEAR }
+    public enum eNotificationRepeatInterval { NONE }
 
     public class CrossPlatformNotification
     {
@@ -39,11 +39,10 @@ namespace VoxelBusters.NativePlugins
         public static event ReceivedNotificationResponse DidLaunchWithLocalNotificationEvent;
         public static event ReceivedNotificationResponse DidReceiveLocalNotificationEvent;
 
-        public NotificationType RegisteredTypes { get; private set; }
         public readonly Dictionary<string, CrossPlatformNotification> ScheduledNotifications = new Dictionary<string, CrossPlatformNotification>();
         private int lastID;
 
-        public void RegisterNotificationTypes(NotificationType _notificationTypes) { RegisteredTypes = _notificationTypes; }
+        public void RegisterNotificationTypes(NotificationType _notificationTypes) { }
 
         public string ScheduleLocalNotification(CrossPlatformNotification _notification)
         {
@@ -53,8 +52,6 @@ namespace VoxelBusters.NativePlugins
             return id;
         }
 
-        public void CancelLocalNotification(string _notificationID) { ScheduledNotifications.Remove(_notificationID); }
-
         public void CancelAllLocalNotification() { ScheduledNotifications.Clear(); }
 
         public void LaunchWith(CrossPlatformNotification _notification) { DidLaunchWithLocalNotificationEvent?.Invoke(_notification); }
@@ -62,7 +59,6 @@ namespace VoxelBusters.NativePlugins
         internal void Reset()
         {
             ScheduledNotifications.Clear();
-            RegisteredTypes = NotificationType.NONE;
             lastID = 0;
             DidLaunchWithLocalNotificationEvent = null;
             DidReceiveLocalNotificationEvent = null;

@@ -14,17 +14,13 @@ namespace UnityEngine
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject._transform;
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
-        public bool CompareTag(string tag) => _gameObject.tag == tag;
 
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
 
-        public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _gameObject.SendMessage(methodName, value, options);
 
         // Called once a frame, after LateUpdate, while the object is active (and, for a Behaviour, enabled): lets stand-in parts pass time.
         internal virtual void EngineFrame(float deltaTime) { }
@@ -46,11 +42,10 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1) ?? Engine.FindMethod(GetType(), methodName, 1);
@@ -59,11 +54,9 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, m, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, m, m.GetParameters().Length == 1 ? new[] { value } : null));
         }
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
         public static void print(object message) => Debug.Log(message);
     }

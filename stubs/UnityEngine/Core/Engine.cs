@@ -125,7 +125,7 @@ namespace UnityEngine
                 {
                     if (c._started || !c._running || c._destroyed) continue;
                     c._started = any = true;
-                    if (Call(c, Callbacks(c)[Start], null) is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine, null);
+                    if (Call(c, Callbacks(c)[Start], null) is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine);
                 }
             }
         }
@@ -139,7 +139,7 @@ namespace UnityEngine
             if (!go.activeInHierarchy)
             {
                 if (c._running) { c._running = false; Call(c, cb[OnDisable], null); }
-                if (c is MonoBehaviour mb && coroutines.Count > 0) StopCoroutines(mb, null);
+                if (c is MonoBehaviour mb && coroutines.Count > 0) StopCoroutines(mb);
                 return;
             }
             if (!c._awake)
@@ -255,7 +255,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines: null (next frame), WaitForSeconds (scaled time), WaitForEndOfFrame, a nested IEnumerator or Coroutine
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner._gameObject.activeInHierarchy)
@@ -263,7 +263,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Resume(co);
@@ -313,10 +313,10 @@ namespace UnityEngine
             coroutines.Remove(co);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
-                if (ReferenceEquals(co.owner, owner) && (which == null || which(co))) Finish(co);
+                if (ReferenceEquals(co.owner, owner)) Finish(co);
         }
     }
 }

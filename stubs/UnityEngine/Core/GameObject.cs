@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Transform()) { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components) AddComponent(type);
-        }
         internal GameObject(string name, Transform transform)
         {
             _name = name;
@@ -111,7 +107,6 @@ namespace UnityEngine
                 foreach (GameObject go in child._gameObject.Tree(includeInactive)) yield return go;
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;

@@ -16,15 +16,11 @@ namespace UnityEngine
         static string FilePath => Path.Combine(Application.persistentDataPath, "prefs.txt");
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key) is int v ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key) is float v ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key) is string v ? v : defaultValue;
         public static bool HasKey(string key) => Get(key) != null;
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static void DeleteKey(string key) { Get(key); values.Remove(key); Save(); }
-        public static void DeleteAll() { Get(""); values.Clear(); Save(); }
 
         public static void Save()
         {
@@ -32,7 +28,7 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             StringBuilder text = new StringBuilder();
             foreach (KeyValuePair<string, object> kv in values.OrderBy(kv => kv.Key, StringComparer.Ordinal))
-                text.Append(kv.Value is int ? 'i' : kv.Value is float ? 'f' : 's').Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(Format(kv.Value))).Append('\n');
+                text.Append(kv.Value is int ? 'i' : 's').Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(Format(kv.Value))).Append('\n');
             File.WriteAllText(FilePath, text.ToString());
         }
 
@@ -54,8 +50,7 @@ namespace UnityEngine
                 string[] part = line.Split('\t');
                 if (part.Length != 3) continue;
                 string key = Unescape(part[1]), value = Unescape(part[2]);
-                values[key] = part[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture)
-                    : part[0] == "f" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+                values[key] = part[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : (object)value;
             }
         }
 
@@ -72,7 +67,7 @@ namespace UnityEngine
             Save();
         }
 
-        static string Format(object v) => v is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(v, CultureInfo.InvariantCulture);
+        static string Format(object v) => Convert.ToString(v, CultureInfo.InvariantCulture);
         static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
         static string Unescape(string s)
         {

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
 
     public class EventTrigger : MonoBehaviour
     {
@@ -12,7 +12,7 @@ namespace UnityEngine.EventSystems
 
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color32: RGBA bytes, converting to and from Color.
+// Stand-in for Unity's Color32: RGBA bytes.
 using System.Globalization;
 
 namespace UnityEngine
@@ -8,10 +8,6 @@ namespace UnityEngine
         public byte r, g, b, a;
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        static byte ToByte(float f) => (byte)System.Math.Round(Mathf.Clamp01(f) * 255f);
-        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
     }

@@ -6,7 +6,6 @@ namespace UnityEngine
         readonly Component owner;
         internal Collision(Collider other) { collider = other; Rigidbody b = other.Body; owner = b != null ? b : other; }
         public Collider collider { get; }
-        public GameObject gameObject => owner.gameObject;
         public Transform transform => owner.transform;
     }
 

@@ -1,9 +1,8 @@
 // Stand-in for Unity's Rigidbody and Rigidbody2D: velocity, gravity and forces, integrated by PhysicsWorld.Step.
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1 }
 
     public class Rigidbody : Component
     {
@@ -12,7 +11,6 @@ namespace UnityEngine
         // Unity takes a body out of the simulation while its object is inactive; it comes back at rest.
         void OnDisable() { velocity = angularVelocity = Vector3.zero; }
         public float mass = 1f;
-        public bool useGravity = true;
         public bool isKinematic;
         Vector3 force;
 
@@ -20,16 +18,14 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             if (mode == ForceMode.Force) force += f;
-            else if (mode == ForceMode.Acceleration) force += f * mass;
-            else if (mode == ForceMode.Impulse) velocity += f / mass;
-            else velocity += f;
+            else velocity += f / mass;
         }
 
         internal void Integrate(float dt)
         {
             if (!isKinematic)
             {
-                velocity += (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
+                velocity += (force / mass + Physics.gravity) * dt;
                 transform.position += velocity * dt;
             }
             force = Vector3.zero;
@@ -54,19 +50,19 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 f)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
+            force += f;
         }
 
-        public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
+        public void AddTorque(float t)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg; else torque += t;
+            torque += t;
         }
 
-        // Kinematic 2D bodies still move by their velocity, as in Unity; static ones never move.
+        // Kinematic 2D bodies still move by their velocity, as in Unity.
         internal void Integrate(float dt)
         {
             if (bodyType == RigidbodyType2D.Dynamic)
@@ -76,7 +72,6 @@ namespace UnityEngine
             }
             force = Vector2.zero;
             torque = 0f;
-            if (bodyType == RigidbodyType2D.Static) return;
             Vector3 p = transform.position;
             if (velocity != Vector2.zero) transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);
             if (angularVelocity != 0f) transform.rotation = Quaternion.Euler(0f, 0f, angularVelocity * dt) * transform.rotation;

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public class AnimationClip : Object
     {
-        public float length { get; internal set; } = 1f;
+        public float length { get; } = 1f;
     }
 
     public struct AnimatorClipInfo
@@ -17,11 +17,10 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string m_Name;
-        internal float m_NormalizedTime, m_Length;
+        internal float m_NormalizedTime;
 
         public bool IsName(string name) => m_Name != null && (name == m_Name || name == "Base Layer." + m_Name);
         public float normalizedTime => m_NormalizedTime;
-        public float length => m_Length;
     }
 
     public class Animator : Behaviour
@@ -37,9 +36,6 @@ namespace UnityEngine
 
         // For the host's `show`.
         public string CurrentStateName { get { EnterDefaultState(); return m_State; } }
-
-        // For the host: the length of the clip a state plays (default 1 s).
-        public void SetClipLength(string state, float seconds) { Clip(state).length = seconds; }
 
         // For the host: an animation event, the function sent to the animator's object each time the state's clip passes that normalized time.
         public void AddEvent(string state, float normalizedTime, string function) { m_Events.Add((state, normalizedTime, function)); }
@@ -76,7 +72,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             EnterDefaultState();
-            return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = m_NormalizedTime, m_Length = m_State == null ? 0f : Clip(m_State).length };
+            return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = m_NormalizedTime };
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)

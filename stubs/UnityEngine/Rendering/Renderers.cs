@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-    public enum SpriteTileMode { Continuous = 0, Adaptive = 1 }
+    public enum SpriteDrawMode { Simple = 0, Sliced = 1 }
+    public enum SpriteTileMode { Continuous = 0 }
 
     public class Renderer : Component
     {
@@ -28,7 +28,7 @@ namespace UnityEngine
             set { m_Sprite = value; if (drawMode == SpriteDrawMode.Simple && value != null) m_Size = value.unitSize; }
         }
 
-        // As Unity: the size drawn in Sliced/Tiled mode; in Simple mode the sprite's size is drawn.
+        // As Unity: the size drawn in Sliced mode; in Simple mode the sprite's size is drawn.
         public Vector2 size { get => m_Size; set => m_Size = value; }
 
         // World-space box of the drawn sprite: its local rectangle moved by the transform's position, rotation and lossyScale.
@@ -66,7 +66,6 @@ namespace UnityEngine
             m_BlendShapeWeights[index] = value;
         }
 
-        public float GetBlendShapeWeight(int index) => index < m_BlendShapeWeights.Count ? m_BlendShapeWeights[index] : 0f;
     }
 
     public sealed class Projector : Behaviour { }

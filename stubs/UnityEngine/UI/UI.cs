@@ -44,9 +44,7 @@ namespace UnityEngine.UI
     {
         private float m_Value;
 
-        public float minValue = 0f;
-        public float maxValue = 1f;
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
     }
 
     public class ScrollRect : UIBehaviour
