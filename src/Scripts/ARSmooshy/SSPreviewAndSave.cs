@@ -1,4 +1,3 @@
-// Takes the AR screenshot and keeps copies; nothing is rendered here, so the picture is a blank 1x1 PNG.
 using System;
 using System.Collections;
 using System.IO;
@@ -6,9 +5,6 @@ using UnityEngine;
 
 public class SSPreviewAndSave : MonoBehaviour
 {
-    private static readonly byte[] blankPng = Convert.FromBase64String(
-        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
-
     private string ScreenshotPath()
     {
         return Application.persistentDataPath + "/MyScreenshot.png";
@@ -23,7 +19,7 @@ public class SSPreviewAndSave : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        File.WriteAllBytes(ScreenshotPath(), blankPng);
+        ScreenCapture.CaptureScreenshot("MyScreenshot.png");
 
         if (onScreenshotTaken != null)
         {
