@@ -57,6 +57,16 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void AfterBackThePetIsPlacedOnTheNewPlane()
+        {
+            Placed();
+            Assert.True(Game.Press("backButton"));
+            Game.Plane(new Vector3(0f, -0.5f, -1f), new Vector2(3f, 3f));
+            Assert.True(Game.Press("placeButton"));
+            Assert.Equal(-0.495f, Pet.transform.position.y, 3);
+        }
+
+        [Fact]
         public void ScreenshotNeedsAPurchaseHidesUiAndPetThenSharesAndSaves()
         {
             Placed();

@@ -157,6 +157,10 @@ public class ARSmooshyController : MonoBehaviour
         {
             generatePlanes.SetActive(true);
         }
+        if (arCoreController)
+        {
+            arCoreController.SetIsGameWorldPlaced(false);
+        }
         
         smooshy.SetActive(false);
         //show generated planes
