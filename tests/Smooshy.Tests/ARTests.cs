@@ -198,6 +198,17 @@ namespace Smooshy.Tests
             Assert.NotNull(Game.Find("startButton"));
         }
 
+        [Fact]
+        public void ConesLandExactlyOnEachOthersPlaces()
+        {
+            Placed();
+            Game.Press("shuffleButton");
+            Game.Wait(1.1f);
+            Shuffle();
+            Vector3[] places = { new Vector3(-7f, 0f, 0f), Vector3.zero, new Vector3(7f, 0f, 0f) };
+            Assert.Equal(places, Cones.Select(c => c.transform.localPosition).OrderBy(p => p.x));
+        }
+
         private TMP_Text counter;
         private int Hits => int.Parse(counter.text.Split('/')[0]);
 

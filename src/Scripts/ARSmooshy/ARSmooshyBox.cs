@@ -1,4 +1,3 @@
-// A cone in the AR shuffle game: opens and closes its lid and slides to another cone's place.
 using System.Collections;
 using UnityEngine;
 
@@ -46,9 +45,9 @@ public class ARSmooshyBox : MonoBehaviour
 
         while (progress < 1.0f)
         {
+            yield return null;
             progress = Mathf.Min(progress + Time.deltaTime / moveTime, 1.0f);
             transform.localPosition = Vector3.Lerp(start, localTarget, progress) + sideways * Mathf.Sin(progress * Mathf.PI);
-            yield return null;
         }
 
         transform.localPosition = localTarget;
