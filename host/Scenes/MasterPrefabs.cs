@@ -42,7 +42,7 @@ namespace SmooshyHost
                 .Select((n, i) => new VoxelBusters.NativePlugins.BillingProduct(n + " Candy", "candy_" + n, new[] { 0.99f, 1.99f, 3.99f, 7.99f }[i], "USD")).ToArray();
         }
 
-        // A smooshy: the model (animator, skinned mesh with the squish blend shapes, tongue), its shadow and crumbs.
+        // A smooshy: the model (animator with tongueOutSit's tongue events, skinned mesh with the squish blend shapes, tongue), its shadow and crumbs.
         static GameObject Pet(string name)
         {
             GameObject pet = Kit.Prefab(name, true);
@@ -63,7 +63,10 @@ namespace SmooshyHost
             bite.isTrigger = true;
             bite.radius = 0.15f;
             GameObject model = Kit.Field(smooshy, "smooshyModel", pet.transform);
-            model.AddComponent<Animator>().defaultState = "idle";
+            Animator animator = model.AddComponent<Animator>();
+            animator.defaultState = "idle";
+            animator.AddEvent("tongueOutSit", 0.2f, "TongueOut");
+            animator.AddEvent("tongueOutSit", 0.8f, "TongueIn");
             model.AddComponent<AnimationEvent>();
             GameObject mesh = Kit.Obj("mesh", model.transform);
             mesh.AddComponent<SkinnedMeshRenderer>();

@@ -317,5 +317,17 @@ namespace Smooshy.Tests
                 Assert.Equal(state, State);
             }
         }
+
+        [Fact]
+        public void TheTongueComesOutAndGoesBackInWithTheClip()
+        {
+            Start("scn_master");
+            Game.Load("scn_misc_ar-selfie");
+            Game.Face("tongue");
+            Game.Wait(0.4f);
+            Assert.NotNull(Game.Find("tongue"));
+            Game.Wait(0.6f);
+            Assert.Null(Game.Find("tongue"));
+        }
     }
 }
