@@ -6,7 +6,7 @@ namespace SmooshyHost
 {
     // scn_misc_ar-smooshy: the AR session, the game world that the session puts on a plane (ARSmooshyController and its
     // modules on one object at a tenth of a metre; the modules' prefabs keep their size in metres when parented to it)
-    // and its canvas. scn_misc_selfie and scn_misc_ar-selfie: the equipped pet before the camera.
+    // and its canvas. scn_misc_selfie and scn_misc_ar-selfie: the selfie controller (it makes the equipped pet) and its canvas.
     public static partial class Scenes
     {
         public static void ARSmooshy()
@@ -34,10 +34,7 @@ namespace SmooshyHost
             Kit.Field(hub, "generatePlanes", session.transform);
             Box(Kit.Obj("GroundPlane", ar.transform), new Vector3(0f, -1.9f, 0f), new Vector3(40f, 2f, 40f));
 
-            Kit.Obj("EventSystem").AddComponent<EventSystem>();
-            GameObject canvasObject = Kit.Obj("Canvas");
-            canvasObject.AddComponent<RectTransform>();
-            Transform canvas = canvasObject.transform;
+            Transform canvas = ScreenshotCanvas(hub, hub.OnShareButtonPressed, hub.OnSaveButtonPressed, hub.OnCancelButtonPressed);
             GameObject setup = Kit.Field(hub, "setupPanel", canvas, false);
             Kit.Button("exitSetupButton", setup.transform, hub.ReturnToMainMenuFromSetup);
             Kit.Label("findPlaneText", Kit.Field(hub, "bottomPanel", setup.transform, false).transform, "Point at the floor");
@@ -56,11 +53,6 @@ namespace SmooshyHost
             Kit.Button("shuffleButton", game.transform, shuffle.InitGame);
             Kit.Button("targetsButton", game.transform, targets.InitGame);
             Kit.Button("trampolineButton", game.transform, trampoline.InitGame);
-            Transform shot = Kit.Field(hub, "screenshotPanel", canvas, false).transform;
-            Kit.Label("screenshotText", shot, "Share or save your picture");
-            Kit.Button("shareButton", shot, hub.OnShareButtonPressed);
-            Kit.Button("saveButton", shot, hub.OnSaveButtonPressed);
-            Kit.Button("cancelButton", shot, hub.OnCancelButtonPressed);
 
             Transform panel = ModulePanel(food, "foodPanel", canvas, food.DestroyGame, null);
             Transform holder = Kit.Field(food, "foodHolder", camera.transform, false).transform;
@@ -114,21 +106,41 @@ namespace SmooshyHost
         public static void Selfie()
         {
             GameCamera();
-            SelfiePet();
+            SelfieScreen();
         }
 
         public static void ARSelfie()
         {
             GameCamera(false).transform.localPosition = Vector3.zero;
             Kit.Obj("ARFaceSession").AddComponent<MyUnityARFaceMeshManager>();
-            SelfiePet();
+            SelfieScreen();
         }
 
-        // The equipped smooshy, made under a holder so that it wakes with the scene.
-        private static void SelfiePet()
+        // The selfie's controller beside the screenshot's parts, and its canvas: capture and exit, then share, save or cancel.
+        private static void SelfieScreen()
         {
-            SmooshyManager pets = AppManager.instance.GetSmooshyManager();
-            Object.Instantiate(pets.GetSmooshyPrefab(pets.GetEquippedSmooshy()), Kit.Obj("SmooshyHolder").transform);
+            GameObject go = Kit.Obj("SelfieController");
+            SelfieController selfie = go.AddComponent<SelfieController>();
+            go.AddComponent<SSPreviewAndSave>();
+            go.AddComponent<MyNativeShare>();
+            Transform canvas = ScreenshotCanvas(selfie, selfie.OnShareButtonPressed, selfie.OnSaveButtonPressed, selfie.OnCancelButtonPressed);
+            Transform game = Kit.Field(selfie, "gamePanel", canvas).transform;
+            Kit.Set(selfie, "captureButton", Kit.Button("captureButton", game, selfie.OnScreenshotButtonPressed).gameObject);
+            Kit.Button("exitButton", game, selfie.ReturnToMainMenu);
+        }
+
+        // The event system and the canvas, with the screenshot panel (off until a picture is taken) of the owner's screenshotPanel field.
+        private static Transform ScreenshotCanvas(Component owner, UnityAction share, UnityAction save, UnityAction cancel)
+        {
+            Kit.Obj("EventSystem").AddComponent<EventSystem>();
+            GameObject canvasObject = Kit.Obj("Canvas");
+            canvasObject.AddComponent<RectTransform>();
+            Transform shot = Kit.Field(owner, "screenshotPanel", canvasObject.transform, false).transform;
+            Kit.Label("screenshotText", shot, "Share or save your picture");
+            Kit.Button("shareButton", shot, share);
+            Kit.Button("saveButton", shot, save);
+            Kit.Button("cancelButton", shot, cancel);
+            return canvasObject.transform;
         }
 
         // A module's panel (off until the module starts) with its exit button and, if it has one, its start button.

@@ -304,6 +304,31 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void SelfiesGoHomeAndAfterAPurchaseTakeShareAndSaveAPictureOfTheDressedPet()
+        {
+            Start("scn_master");
+            Game.Load("scn_misc_ar-selfie");
+            Game.Frames(1);
+            Assert.False(Game.Press("captureButton"));
+            Assert.True(Game.Press("exitButton"));
+            Assert.Equal("scn_master", SceneManager.GetActiveScene().name);
+
+            PlayerPrefs.SetInt("EquippedCostume", 2);
+            CandyShopManager shop = AppManager.instance.GetCandyShopManager();
+            NPBinding.Billing.PayNextPurchase();
+            shop.BuyItem(shop.GetProducts()[0]);
+            Game.Load("scn_misc_selfie");
+            Game.Frames(1);
+            Assert.NotNull(Pet.GetComponentInChildren<Costume>());
+            Assert.True(Game.Press("captureButton"));
+            Assert.True(Game.Press("shareButton"));
+            Assert.Equal(Application.persistentDataPath + "/MyScreenshot.png", Object.FindObjectOfType<MyNativeShare>().LastSharedPath);
+            Assert.True(Game.Press("saveButton"));
+            Assert.Single(Directory.GetFiles(Application.persistentDataPath, "Smooshy_*.png"));
+            Assert.NotNull(Game.Find("captureButton"));
+        }
+
+        [Fact]
         public void ARSelfiePetSitsBeforeTheCameraAndFollowsTheFace()
         {
             Start("scn_master");

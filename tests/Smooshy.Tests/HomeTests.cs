@@ -105,6 +105,7 @@ namespace Smooshy.Tests
             Assert.Equal(UI.smooshyPositions[3].transform.position, Pet.transform.position);
 
             Game.Load("scn_misc_selfie");
+            Game.Frames(1);
             GameObject pet = GameObject.FindGameObjectWithTag("SmooshyMushy");
             Vector3 at = pet.transform.position;
             Game.Drag(at, at + new Vector3(0.5f, 0f, 0f));
