@@ -57,6 +57,16 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void AfterBackThePetIsPlacedOnTheNewPlane()
+        {
+            Placed();
+            Assert.True(Game.Press("backButton"));
+            Game.Plane(new Vector3(0f, -0.5f, -1f), new Vector2(3f, 3f));
+            Assert.True(Game.Press("placeButton"));
+            Assert.Equal(-0.495f, Pet.transform.position.y, 3);
+        }
+
+        [Fact]
         public void ScreenshotNeedsAPurchaseHidesUiAndPetThenSharesAndSaves()
         {
             Placed();
@@ -188,6 +198,17 @@ namespace Smooshy.Tests
             Assert.NotNull(Game.Find("startButton"));
         }
 
+        [Fact]
+        public void ConesLandExactlyOnEachOthersPlaces()
+        {
+            Placed();
+            Game.Press("shuffleButton");
+            Game.Wait(1.1f);
+            Shuffle();
+            Vector3[] places = { new Vector3(-7f, 0f, 0f), Vector3.zero, new Vector3(7f, 0f, 0f) };
+            Assert.Equal(places, Cones.Select(c => c.transform.localPosition).OrderBy(p => p.x));
+        }
+
         private TMP_Text counter;
         private int Hits => int.Parse(counter.text.Split('/')[0]);
 
@@ -283,6 +304,31 @@ namespace Smooshy.Tests
         }
 
         [Fact]
+        public void SelfiesGoHomeAndAfterAPurchaseTakeShareAndSaveAPictureOfTheDressedPet()
+        {
+            Start("scn_master");
+            Game.Load("scn_misc_ar-selfie");
+            Game.Frames(1);
+            Assert.False(Game.Press("captureButton"));
+            Assert.True(Game.Press("exitButton"));
+            Assert.Equal("scn_master", SceneManager.GetActiveScene().name);
+
+            PlayerPrefs.SetInt("EquippedCostume", 2);
+            CandyShopManager shop = AppManager.instance.GetCandyShopManager();
+            NPBinding.Billing.PayNextPurchase();
+            shop.BuyItem(shop.GetProducts()[0]);
+            Game.Load("scn_misc_selfie");
+            Game.Frames(1);
+            Assert.NotNull(Pet.GetComponentInChildren<Costume>());
+            Assert.True(Game.Press("captureButton"));
+            Assert.True(Game.Press("shareButton"));
+            Assert.Equal(Application.persistentDataPath + "/MyScreenshot.png", Object.FindObjectOfType<MyNativeShare>().LastSharedPath);
+            Assert.True(Game.Press("saveButton"));
+            Assert.Single(Directory.GetFiles(Application.persistentDataPath, "Smooshy_*.png"));
+            Assert.NotNull(Game.Find("captureButton"));
+        }
+
+        [Fact]
         public void ARSelfiePetSitsBeforeTheCameraAndFollowsTheFace()
         {
             Start("scn_master");
@@ -295,6 +341,18 @@ namespace Smooshy.Tests
                 Assert.True(Game.Face(face));
                 Assert.Equal(state, State);
             }
+        }
+
+        [Fact]
+        public void TheTongueComesOutAndGoesBackInWithTheClip()
+        {
+            Start("scn_master");
+            Game.Load("scn_misc_ar-selfie");
+            Game.Face("tongue");
+            Game.Wait(0.4f);
+            Assert.NotNull(Game.Find("tongue"));
+            Game.Wait(0.6f);
+            Assert.Null(Game.Find("tongue"));
         }
     }
 }
