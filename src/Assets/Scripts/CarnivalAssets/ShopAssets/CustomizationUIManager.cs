@@ -14,7 +14,6 @@ public class CustomizationUIManager : MonoBehaviour
     public void SelectCostume(int costumeID)
     {
         CostumeManager costumeManager = AppManager.instance.GetCostumeManager();
-        SmooshyManager smooshyManager = AppManager.instance.GetSmooshyManager();
         selectedCostume = costumeID;
         costumeNameLabel.text = costumeManager.GetName(costumeID);
         costumePriceLabel.text = costumeManager.GetPrice(costumeID).ToString();
@@ -22,7 +21,7 @@ public class CustomizationUIManager : MonoBehaviour
         bool owned = costumeID == 0 || PlayerPrefs.GetInt("Costume_" + costumeID) == 1;
         buyButton.SetActive(!owned);
 
-        if (owned && System.Array.IndexOf(smooshyManager.GetCompatibleCostumes(smooshyManager.GetEquippedSmooshy()), costumeID) >= 0)
+        if (owned && FitsEquippedSmooshy(costumeID))
         {
             costumeManager.EquipCostume(costumeID);
             GetSmooshy().SetCostume(costumeID);
@@ -41,12 +40,17 @@ public class CustomizationUIManager : MonoBehaviour
         celebrationParticles.Play();
 
         SmooshyMushy smooshy = GetSmooshy();
-        SmooshyManager smooshyManager = AppManager.instance.GetSmooshyManager();
-        if (System.Array.IndexOf(smooshyManager.GetCompatibleCostumes(smooshyManager.GetEquippedSmooshy()), PlayerPrefs.GetInt("EquippedCostume")) >= 0)
+        if (FitsEquippedSmooshy(PlayerPrefs.GetInt("EquippedCostume")))
         {
             smooshy.SetCostume(PlayerPrefs.GetInt("EquippedCostume"));
         }
         smooshy.SetState(SmooshyState.Happy);
+    }
+
+    private bool FitsEquippedSmooshy(int costumeID)
+    {
+        SmooshyManager smooshyManager = AppManager.instance.GetSmooshyManager();
+        return System.Array.IndexOf(smooshyManager.GetCompatibleCostumes(smooshyManager.GetEquippedSmooshy()), costumeID) >= 0;
     }
 
     private SmooshyMushy GetSmooshy()
