@@ -52,17 +52,17 @@ namespace Smooshy.Tests
             Assert.Equal(!unlocked, Game.Find("selectedLock") != null);
         }
 
-        // A locked item isn't sold; one short of its price opens the out-of-candy or out-of-cones pop-up instead.
+        // A locked item isn't sold; one short of its price opens the out-of-candy or out-of-cones pop-up instead (candy pays only for food).
         [Theory]
         [InlineData("bestieShopItem12", "Bestie_12", 30, 0, null)]
         [InlineData("smooshyShopItem0", "Smooshy_0", 74, 0, "pre_ui_smooshyOutOfCandyPopUp")]
-        [InlineData("smooshyShopItem5", "Smooshy_5", 0, 399, "outOfConesPopUp")]
+        [InlineData("smooshyShopItem5", "Smooshy_5", 50, 399, "outOfConesPopUp")]
         public void TheSmooshyShopRefusesALockedItemAndOneShortOfItsPrice(string item, string key, int candy, int cones, string popUp)
         {
             Home(("PlayerLevel", 6), ("Candy", candy), ("IceCreamCones", cones));
             Do("press smooshyShopButton", "press " + item, "press normalSelectedBuyButton");
             Assert.Equal((0, candy, cones), (Pref(key), Pref("Candy"), Pref("IceCreamCones")));
-            Assert.Equal(popUp, new[] { "pre_ui_smooshyOutOfCandyPopUp", "outOfConesPopUp" }.SingleOrDefault(name => Game.Find(name) != null));
+            Assert.Equal(popUp, new[] { "pre_ui_smooshyOutOfCandyPopUp", "outOfConesPopUp", "payWithCandyInsteadPopUp" }.SingleOrDefault(name => Game.Find(name) != null));
         }
 
         // A day over: completed, the streak goes on, else back to 0; the new target grows with the streak, and so does the reward.

@@ -664,7 +664,8 @@ public class UIManager : MonoBehaviour
         foodItemToBuy = foodItem;
         int missingCones = price - PlayerPrefs.GetInt("IceCreamCones");
         candyCostForFood = Mathf.CeilToInt((float)missingCones / CONES_PER_CANDY);
-        bool enoughCandy = PlayerPrefs.GetInt("Candy") >= candyCostForFood;
+        // Only food can be paid with candy instead
+        bool enoughCandy = foodItem && PlayerPrefs.GetInt("Candy") >= candyCostForFood;
 
         payWithCandyInsteadPopUp.SetActive(show && enoughCandy);
         payWithCandyInsteadPopUp.GetComponent<OutOfCurrencyPopUp>().SetupPayWithCandyInsteadPopUp(candyCostForFood, missingCones);
