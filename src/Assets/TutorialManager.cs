@@ -405,7 +405,7 @@ public class TutorialManager : MonoBehaviour
 		uimanager.backgroundManager.ChangeBackground("BestieScreen");
 		uimanager.smooshy.transform.position = uimanager.smooshyPositions[2].transform.position;
 		uimanager.smooshy.transform.rotation = uimanager.smooshyPositions[2].transform.rotation;
-		uimanager.smooshyDirectionalLights[3].SetActive(false);
+		uimanager.smooshyDirectionalLights[0].SetActive(false);
 		uimanager.smooshyDirectionalLights[2].SetActive(true);
 		uimanager.lampButton.SetActive(false);
 		uimanager.sleepCandyButton.SetActive(false);

@@ -33,6 +33,7 @@ namespace AdColony
         public static event Action<InterstitialAd> OnRequestInterstitial;
         public static event Action<InterstitialAd> OnExpiring;
         public static event Action<string, bool, string, int> OnRewardGranted;
+        public static event Action<InterstitialAd> OnClosed;
 
         private static readonly List<string> zones = new List<string>();
 
@@ -54,6 +55,7 @@ namespace AdColony
             if (ad == null || ad.Expired) { Debug.Log("AdColony: no ad to show"); return; }
             ad.Expired = true;
             OnRewardGranted?.Invoke(ad.ZoneId, true, "Reward", 1);
+            OnClosed?.Invoke(ad);
         }
 
         internal static void Reset()
@@ -63,6 +65,7 @@ namespace AdColony
             OnRequestInterstitial = null;
             OnExpiring = null;
             OnRewardGranted = null;
+            OnClosed = null;
         }
     }
 }

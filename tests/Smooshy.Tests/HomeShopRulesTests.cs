@@ -72,7 +72,7 @@ namespace Smooshy.Tests
         [InlineData(0, 3, 0, 10, 0)]
         public void ANewDaysChallengeCarriesTheStreakOnlyIfYesterdaysWasCompleted(int completed, int streak, int newStreak, int cones, int candy)
         {
-            int yesterday = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 86400;
+            int yesterday = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 86400 - 3600;
             Home(("DailyChallenge_completed", completed), ("DailyChallenge_streak", streak), ("DailyChallenge_startTime", yesterday), ("DailyChallenge_reward", completed));
             DailyChallengeManager challenge = AppManager.instance.GetDailyChallengeManager();
             int id = challenge.GetID(), unit = challenge.GetChallengeScoreUnitValue(id), variation = challenge.GetChallengeScoreVariation(id);

@@ -113,8 +113,10 @@ namespace Smooshy.Tests
 
             Do("press normalSelectedBuyButton");
             Assert.Equal((3, "Chessie Chocolate(Clone)"), (Pref("EquippedBestie"), UI.bestie.name));
-            Do("press smooshyShopButton", "press smooshyShopItem0", "press normalSelectedBuyButton", "tap 0 -0.7", "wait 2.8");
+            Do("press smooshyShopButton", "press smooshyShopItem5", "press normalSelectedBuyButton",
+                "press smooshyShopButton", "press smooshyShopItem0", "press normalSelectedBuyButton", "tap 0 -0.7", "wait 2.8");
             Assert.Equal((0, "Babsy Bear(Clone)", SmooshyState.LootBox), (Pref("EquippedSmooshy"), Pet.name, Pet.state));
+            Assert.Single(Object.FindObjectsOfType<LootBox>(), box => box.isOpened); // two boxes, one tapped
         }
 
         [Fact]

@@ -181,6 +181,8 @@ namespace Smooshy.Tests
             Home();
             TextMeshPro hunger = Game.Find("hungerMeterTitle").GetComponent<TextMeshPro>();
             Assert.Equal(("Hunger", "fontUS", 36f), (hunger.text, hunger.font.name, hunger.fontSize));
+            Kit.Set(hunger.GetComponent<SetTextMeshPro>(), "enOffsetX", 0.5f);
+            float x = hunger.transform.localPosition.x;
 
             Do("press levelScreenButton", "press settingsButton", "press nextLanguageButton");
             Assert.Equal(("おなか", "fontJP", 30f), (hunger.text, hunger.font.name, hunger.fontSize));
@@ -190,6 +192,10 @@ namespace Smooshy.Tests
             Do("press previousLanguageButton");
             Assert.Equal(("Hunger", "fontUS", "en-US"), (hunger.text, hunger.font.name, AppManager.language));
             AllLabelsHaveText();
+
+            // The English offset is taken from where the label was placed, however often it is set
+            Do("press nextLanguageButton", "press previousLanguageButton");
+            Assert.Equal(x + 0.5f, hunger.transform.localPosition.x);
         }
 
         static void AllLabelsHaveText()

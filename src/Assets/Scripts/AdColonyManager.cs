@@ -55,13 +55,13 @@ public class AdColonyManager : MonoBehaviour {
             Debug.Log("[AdColony] OnRewardGranted");
             _ad = null;
 
-            if(miniGameController)
+            if(success && miniGameController)
             {
                 Debug.Log("[AdColony] keep playing or energy ad in the end");
                 miniGameController.AdCompleted();
                 miniGameController = null;
             }
-            else if (minigameCompleteScreen)
+            else if (success && minigameCompleteScreen)
             {
                 Debug.Log("[AdColony] double cones");
                 minigameCompleteScreen.AdCompleted();
@@ -69,19 +69,19 @@ public class AdColonyManager : MonoBehaviour {
 
                 AppManager.instance.GetAnalyticsManager().ReportAdPlayed("Double cones from minigame");
             }
-            else if (uiManager)
+            else if (success && uiManager)
             {
                 uiManager.AdCompleted();
                 uiManager = null;
                 AppManager.instance.GetAnalyticsManager().ReportAdPlayed("Sleep");
             }
-            else if (foodItem)
+            else if (success && foodItem)
             {
                 foodItem.OnAdWatched();
                 foodItem = null;
                 AppManager.instance.GetAnalyticsManager().ReportAdPlayed("Food item");
             }
-            else if (giftPopUp)
+            else if (success && giftPopUp)
             {
                 giftPopUp.OnGift();
                 giftPopUp = null;
@@ -89,6 +89,16 @@ public class AdColonyManager : MonoBehaviour {
             }
             isAdPlaying = false;
             RequestAd();
+        };
+
+        AdColony.Ads.OnClosed += (ad) =>
+        {
+            adFader.SetActive(false);
+            if(PlayerPrefs.GetInt("musicOn") == 1)
+            {
+                AppManager.instance.SetMusicMixerOn(true);
+            }
+            isAdPlaying = false;
         };
 
         AdColony.Ads.OnConfigurationCompleted += (zones) =>

@@ -64,7 +64,7 @@ public class LocalisationManager : MonoBehaviour
 				if(lang == languages[i])
 				{
 					langIndex = i;
-					localisationCollection = LocalisationCollection.Load(Path.Combine(Application.dataPath, "StreamingAssets/Localisation/" + languages[langIndex] + ".xml"));
+					localisationCollection = LocalisationCollection.Load(Path.Combine(Application.streamingAssetsPath, "Localisation/" + languages[langIndex] + ".xml"));
 					return;
 				}
 			}
@@ -72,7 +72,7 @@ public class LocalisationManager : MonoBehaviour
 			// We didn't find the loaded language, use the default
 			langIndex = 0;
 			AppManager.language = languages[langIndex];
-			localisationCollection = LocalisationCollection.Load(Path.Combine(Application.dataPath, "StreamingAssets/Localisation/" + languages[langIndex] + ".xml"));
+			localisationCollection = LocalisationCollection.Load(Path.Combine(Application.streamingAssetsPath, "Localisation/" + languages[langIndex] + ".xml"));
 		}
 	}
 	
@@ -95,13 +95,13 @@ public class LocalisationManager : MonoBehaviour
 	{
 		langIndex = (langIndex + 1) % (languages.Length); // Increment by 1 and wrap around the number of languages
 		AppManager.language = languages[langIndex]; // Set the language in the app manager
-		localisationCollection = LocalisationCollection.Load(Path.Combine(Application.dataPath, "StreamingAssets/Localisation/" + languages[langIndex] + ".xml")); // Load the localisation collection
+		localisationCollection = LocalisationCollection.Load(Path.Combine(Application.streamingAssetsPath, "Localisation/" + languages[langIndex] + ".xml")); // Load the localisation collection
 	}
 
 	public void PreviousLanguage()
 	{
 		langIndex = (langIndex - 1) < 0 ? languages.Length - 1 : langIndex - 1; // Decrement by 1 and wrap around the number of languages
 		AppManager.language = languages[langIndex]; // Set the language in the app manager
-		localisationCollection = LocalisationCollection.Load(Path.Combine(Application.dataPath, "StreamingAssets/Localisation/" + languages[langIndex] + ".xml")); // Load the localisation collection
+		localisationCollection = LocalisationCollection.Load(Path.Combine(Application.streamingAssetsPath, "Localisation/" + languages[langIndex] + ".xml")); // Load the localisation collection
 	}
 }

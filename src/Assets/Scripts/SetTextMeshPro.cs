@@ -20,11 +20,14 @@ public class SetTextMeshPro : MonoBehaviour
 	[SerializeField] private bool worldText;
 
 	[SerializeField] private bool doWrappingCheck;
+
+	private float startX;
 	
 
 	// Use this for initialization
 	void Awake()
 	{
+		startX = transform.localPosition.x;
 		if(worldText == false)
 		{
 			if(ID == string.Empty)
@@ -90,7 +93,7 @@ public class SetTextMeshPro : MonoBehaviour
 		if(offsetX != 0)
 		{
 			Vector3 pos = textMeshPro.transform.localPosition;
-			pos.x += offsetX;
+			pos.x = startX + offsetX;
 			textMeshPro.transform.localPosition = pos;
 		}
 		if(lineSpacing != 0)

@@ -262,6 +262,7 @@ public class FoodUIManager : MonoBehaviour
         foreach(Transform child in foodPages[0].transform)
         {
             child.gameObject.GetComponent<Button>().enabled = true;
+            child.gameObject.SetActive(true);
         }
     }
 }

@@ -263,6 +263,7 @@ public class LevelUIManager : MonoBehaviour
         }
 
         exitButton.GetComponent<Button>().enabled = true;
+        exitButton.SetActive(true);
         scrollRect.enabled = true;
     }
 

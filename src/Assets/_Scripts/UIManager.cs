@@ -638,8 +638,6 @@ public class UIManager : MonoBehaviour
         levelScreen.SetActive(false);
         redeemAnnounceScreen.SetActive(false);
         currentActiveScreen.SetActive(true);
-        // The level screen's new level transition hides its exit
-        levelScreen.GetComponent<LevelUIManager>().exitButton.SetActive(true);
 
         if (InTutorial())
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application: the save folder, the project's Assets folder, and opening a URL (logged, not opened).
+// Stand-in for Unity's Application: the save folder, the project's Assets folder and its StreamingAssets, and opening a URL (logged, not opened).
 using System;
 using System.IO;
 
@@ -12,6 +12,8 @@ namespace UnityEngine
 
         // src/Assets of this project: the first folder above the program (or else above the working folder) that holds it.
         public static string dataPath => dataFolder ??= Find(AppContext.BaseDirectory) ?? Find(Directory.GetCurrentDirectory()) ?? Path.GetFullPath(Path.Combine("src", "Assets"));
+
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 
         static string Find(string start)
         {

@@ -61,7 +61,8 @@ public class DailyChallengeManager : MonoBehaviour {
 
     private void SetNewChallenge() {
         shownDailyChallengeToday = false;
-        if (PlayerPrefs.GetInt(KEY_COMPLETED) == 0) {
+        if (PlayerPrefs.GetInt(KEY_COMPLETED) == 0 ||
+            PlayerPrefs.GetInt(KEY_START_TIME) + 2 * CHALLENGE_DURATION < AppManager.instance.GetTimeManager().GetCurrentTime()) { // not completed, or a whole day was skipped
             PlayerPrefs.SetInt(KEY_STREAK, 0);
         } else {
             int currStreak = PlayerPrefs.GetInt(KEY_STREAK) + 1;

@@ -20,7 +20,7 @@ public class PinchZoom : MonoBehaviour
         {
             Touch touch1 = Input.GetTouch(0);
 
-            canZoom = CheckCanZoom(touch1);
+            canZoom = canZoom || CheckCanZoom(touch1);
         }
 
         if (Input.touchCount == 2)

@@ -59,7 +59,7 @@ public class LootBox : MonoBehaviour
 
             if (Physics.Raycast(ray, out hit))
             {
-                if (hit.transform.name == transform.name)
+                if (hit.transform == transform)
                 {
 
                     return true;

@@ -242,7 +242,7 @@ public class SmooshyManager : MonoBehaviour
             aS.clip = clips[randClipIndex];
             if (clips == squishClips)
             {
-                squishLoopAS.PlayDelayed(aS.clip.length);
+                squishLoopAS.PlayDelayed(aS.clip.length + Mathf.Max(delay, 0f));
             }
             if (delay > 0)
             {
