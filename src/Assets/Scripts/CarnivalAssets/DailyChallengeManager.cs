@@ -61,8 +61,9 @@ public class DailyChallengeManager : MonoBehaviour {
 
     private void SetNewChallenge() {
         shownDailyChallengeToday = false;
+        double currTime = AppManager.instance.GetTimeManager().GetCurrentTime(); // gets unix TIMESTAMP
         if (PlayerPrefs.GetInt(KEY_COMPLETED) == 0 ||
-            PlayerPrefs.GetInt(KEY_START_TIME) + 2 * CHALLENGE_DURATION < AppManager.instance.GetTimeManager().GetCurrentTime()) { // not completed, or a whole day was skipped
+            PlayerPrefs.GetInt(KEY_START_TIME) + 2 * CHALLENGE_DURATION < currTime) { // not completed, or a whole day was skipped
             PlayerPrefs.SetInt(KEY_STREAK, 0);
         } else {
             int currStreak = PlayerPrefs.GetInt(KEY_STREAK) + 1;
@@ -71,7 +72,6 @@ public class DailyChallengeManager : MonoBehaviour {
         }
         PlayerPrefs.SetInt(KEY_COMPLETED, 0);
         PlayerPrefs.SetInt(KEY_REWARD_TO_COLLECT, 0);
-        double currTime = AppManager.instance.GetTimeManager().GetCurrentTime(); // gets unix TIMESTAMP
         double secondsPassed = 0;
         secondsPassed += DateTime.Now.Hour * 3600;
         secondsPassed += DateTime.Now.Minute * 60;
