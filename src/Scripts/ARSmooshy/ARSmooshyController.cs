@@ -189,7 +189,7 @@ public class ARSmooshyController : MonoBehaviour
 
         ShowGeneratedPlanes(false);
 
-        GameObject[] arplanes = GameObject.FindGameObjectsWithTag("ARPlane");
+        GameObject[] arplanes = generatedPlanes.ToArray();
         for (int i = arplanes.Length - 1; i >= 0; i--)
         {
             //destory all planes
@@ -205,7 +205,7 @@ public class ARSmooshyController : MonoBehaviour
 
     public void ReturnToMainMenuFromGame()
     {
-        GameObject[] arplanes = GameObject.FindGameObjectsWithTag("ARPlane");
+        GameObject[] arplanes = generatedPlanes.ToArray();
         for (int i = arplanes.Length - 1; i >= 0; i--)
         {
             //destory all planes

@@ -312,6 +312,7 @@ public class ARSmooshyShuffleController : MonoBehaviour
         StopGame();
 
         shufflePanel.SetActive(false);
+        StopAllCoroutines();
 
         Destroy(box1);
         Destroy(box2);

@@ -19,7 +19,9 @@ public class SSPreviewAndSave : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        ScreenCapture.CaptureScreenshot("MyScreenshot.png");
+        Texture2D screenshot = ScreenCapture.CaptureScreenshotAsTexture();
+        File.WriteAllBytes(ScreenshotPath(), screenshot.EncodeToPNG());
+        Destroy(screenshot);
 
         if (onScreenshotTaken != null)
         {

@@ -1,17 +1,55 @@
-// Stand-in for Unity's ScreenCapture: nothing is rendered here, so the screenshot is a blank 1x1 PNG, written (as on a phone) under Application.persistentDataPath.
-using System;
+// Stand-in for Unity's ScreenCapture and ImageConversion: nothing is rendered here, so a capture of the screen is a blank
+// texture of the screen's size, and its PNG is that blank (black) picture.
 using System.IO;
+using System.IO.Compression;
+using System.Text;
 
 namespace UnityEngine
 {
     public static class ScreenCapture
     {
-        private static readonly byte[] blankPng = Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+        public static Texture2D CaptureScreenshotAsTexture() => new Texture2D(Screen.width, Screen.height);
+    }
 
-        public static void CaptureScreenshot(string filename)
+    public static class ImageConversion
+    {
+        public static byte[] EncodeToPNG(this Texture2D tex)
         {
-            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), blankPng);
+            MemoryStream pixels = new MemoryStream();
+            using (ZLibStream zlib = new ZLibStream(pixels, CompressionLevel.Fastest))
+                zlib.Write(new byte[(1 + tex.width * 3) * tex.height]);
+            byte[] header = new byte[13];
+            BigEndian(header, 0, tex.width);
+            BigEndian(header, 4, tex.height);
+            header[8] = 8;
+            header[9] = 2;
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            Chunk(png, "IHDR", header);
+            Chunk(png, "IDAT", pixels.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        private static void Chunk(MemoryStream png, string type, byte[] data)
+        {
+            byte[] chunk = new byte[data.Length + 12];
+            BigEndian(chunk, 0, data.Length);
+            Encoding.ASCII.GetBytes(type).CopyTo(chunk, 4);
+            data.CopyTo(chunk, 8);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < chunk.Length - 4; i++)
+            {
+                crc ^= chunk[i];
+                for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (0u - (crc & 1)));
+            }
+            BigEndian(chunk, chunk.Length - 4, (int)~crc);
+            png.Write(chunk);
+        }
+
+        private static void BigEndian(byte[] bytes, int at, int value)
+        {
+            for (int i = 0; i < 4; i++) bytes[at + i] = (byte)(value >> (24 - 8 * i));
         }
     }
 }
