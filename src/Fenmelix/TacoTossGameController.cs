@@ -218,7 +218,7 @@ public class TacoTossGameController : MiniGameController
             windForce = UnityEngine.Random.Range(-maxPower, maxPower);
             windZone.windMain = windForce * 0.075f;
 
-            float leavesPSrate = 8f * (windForce / maxPower);
+            float leavesPSrate = 8f * (Mathf.Abs(windForce) / maxPower);
             if(leavesPSrate > 8f)
             {
                 leavesPSrate = 8f;

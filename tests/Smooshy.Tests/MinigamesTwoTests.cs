@@ -54,6 +54,7 @@ namespace Smooshy.Tests
             Game.Tap(Vector3.zero);
             Game.Wait(1.5f);
             Assert.Equal("planet1", player.parent.name);
+            Assert.All(Active<DonutHopPlanet>(), p => Assert.Equal(1f, p.transform.forward.z, 3));
         }
 
         [Fact]

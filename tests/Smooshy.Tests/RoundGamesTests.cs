@@ -126,8 +126,9 @@ namespace Smooshy.Tests
             Vector3 shooter = GameObject.Find("shooter").transform.position;
             Input.SetPointer(Camera.main.WorldToScreenPoint(shooter + new Vector3(-1f, -0.6f)), true);
             Game.Frames(2);
-            float[] dots = Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.sprite != null && r.sprite.name == "dot" && r.gameObject.activeInHierarchy)
+            float[] Dots() => Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.sprite != null && r.sprite.name == "dot" && r.gameObject.activeInHierarchy)
                 .Select(r => r.transform.position.x).ToArray();
+            float[] dots = Dots();
             Assert.InRange(dots.Max(), 2f, 2.6f);
             Assert.True(dots.Last() < dots.Max() - 0.5f);
 
@@ -135,6 +136,7 @@ namespace Smooshy.Tests
             {
                 Assert.Equal("Left: " + Mathf.Max(0, 15 - shot), Text("movesText"));
                 Game.Drag(shooter + Vector3.down * 0.5f, shooter + new Vector3(shot % 5 * 0.4f - 0.8f, -1f));
+                Assert.Empty(Dots());
                 Game.Wait(1f);
             }
             Until(() => Shown("miniGameCompleteScreen"), 2f);

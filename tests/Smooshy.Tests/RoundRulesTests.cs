@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Smooshy.Tests
 {
-    // The rules the games rest on: Match3's matches and special pieces, Memory's chances and boards, Bubbles' clusters.
+    // The rules the games rest on: Match3's matches and special pieces, Memory's chances and boards, Bubbles' clusters and new lines.
     public class RoundRulesTests : RoundWorld
     {
         private static Match3Piece At(int column, int row) =>
@@ -146,29 +146,63 @@ namespace Smooshy.Tests
             Assert.Equal(int.Parse(score) + 1, int.Parse(Text("currentScoreText")));
         }
 
-        [Fact]
-        public void BubblesPopAClusterOfThreeAndDropWhatHungFromIt()
+        // Bubbles with every cell of its grid emptied: the cells by row and column.
+        private BubblesGameBubble[,] EmptyBubblesGrid()
         {
             Open("scn_minigame_bubbles");
             Game.Wait(0.2f);
-            BubblesGameBubble[] grid = Object.FindObjectsOfType<BubblesGameBubble>().Where(b => b.transform.parent.name == "gridHolder").ToArray();
-            BubblesGameBubble Cell(int row, int column) => grid.Single(b => b.row == row && b.column == column);
-            foreach (BubblesGameBubble bubble in grid)
-                bubble.gameObject.SetActive(false);
-            foreach ((int row, int column, int type) in new[] { (0, 4, 0), (1, 4, 1), (2, 4, 1), (2, 5, 2) })
+            BubblesGameBubble[,] cells = new BubblesGameBubble[10, 9];
+            foreach (Transform cell in GameObject.Find("gridHolder").transform)
             {
-                Cell(row, column).SetBubbleType(type);
-                Cell(row, column).gameObject.SetActive(true);
+                BubblesGameBubble bubble = cell.GetComponent<BubblesGameBubble>();
+                bubble.gameObject.SetActive(false);
+                cells[bubble.row, bubble.column] = bubble;
             }
-            Object.FindObjectsOfType<BubblesGameBubble>().Single(b => b.transform.parent.name == "bubblesPool" && b.gameObject.activeSelf).SetBubbleType(1);
+            return cells;
+        }
 
+        // The next bubble goes straight up and lands.
+        private static void ShootUp()
+        {
             Vector3 shooter = GameObject.Find("shooter").transform.position;
             Game.Drag(shooter + Vector3.down * 0.5f, shooter + Vector3.down);
             Game.Wait(1f);
+        }
+
+        [Fact]
+        public void BubblesPopAClusterOfThreeAndDropWhatHungFromIt()
+        {
+            BubblesGameBubble[,] cells = EmptyBubblesGrid();
+            // A hook that hangs from the top down column 2 and back up column 0, apart from the cluster.
+            (int, int)[] hook = { (0, 2), (1, 2), (2, 2), (3, 2), (4, 2), (4, 1), (3, 0), (2, 0), (1, 0) };
+            foreach ((int row, int column, int type) in new[] { (0, 4, 0), (1, 4, 1), (2, 4, 1), (2, 5, 2) }.Concat(hook.Select(c => (c.Item1, c.Item2, 3))))
+            {
+                cells[row, column].SetBubbleType(type);
+                cells[row, column].gameObject.SetActive(true);
+            }
+            Object.FindObjectsOfType<BubblesGameBubble>().Single(b => b.transform.parent.name == "bubblesPool" && b.gameObject.activeSelf).SetBubbleType(1);
+
+            ShootUp();
 
             Assert.Equal("Score: 20", Text("scoreText"));
-            Assert.True(Cell(0, 4).gameObject.activeSelf);
-            Assert.DoesNotContain(grid.Where(b => b.row > 0), b => b.gameObject.activeSelf);
+            Assert.True(cells[0, 4].gameObject.activeSelf);
+            Assert.DoesNotContain(cells.Cast<BubblesGameBubble>().Where(b => b.row > 0 && b.column > 2), b => b.gameObject.activeSelf);
+            Assert.All(hook, c => Assert.True(cells[c.Item1, c.Item2].gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void BubblesAddNoLineWhileTheLowRowsHoldABubble()
+        {
+            BubblesGameBubble[,] cells = EmptyBubblesGrid();
+            cells[9, 0].gameObject.SetActive(true);
+            cells[8, 7].gameObject.SetActive(true);
+            Kit.Set(The<BubblesGameController>(), "bubblesMoves", 13);
+
+            ShootUp();
+
+            Assert.True(cells[9, 0].gameObject.activeSelf);
+            Assert.True(cells[8, 7].gameObject.activeSelf);
+            Assert.Single(cells.Cast<BubblesGameBubble>().Where(b => b.row == 0), b => b.gameObject.activeSelf);
         }
     }
 }

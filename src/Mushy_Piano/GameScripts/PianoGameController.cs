@@ -244,7 +244,10 @@ public class PianoGameController : MiniGameController
     public void SetPieceAsUnused(PianoGamePiece p)
     {
         usedGamePieces.Remove(p);
-        unusedGamePieces.Add(p);
+        if (!unusedGamePieces.Contains(p))
+        {
+            unusedGamePieces.Add(p);
+        }
     }
 
     private PianoGamePiece GetUnusedPiece()

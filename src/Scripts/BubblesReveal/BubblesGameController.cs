@@ -334,7 +334,6 @@ public class BubblesGameController : MiniGameController
                 {
                     HandleTouchMove(t.position);
                 }
-                HandleTouchMove(t.position);
                 return;
             }
 
@@ -603,6 +602,13 @@ public class BubblesGameController : MiniGameController
     {
 
         bool limited = false;
+        for (int k = ROWS - 1; k - 1 > 6; k--)
+        {
+            for (int j = 0; j < COLUMNS; j++)
+            {
+                limited |= gridBubbles[k - 1][j].gameObject.activeInHierarchy;
+            }
+        }
         for (int k = ROWS - 1; k > 0 && !limited; k--)
         {
             for (int j = 0; j < COLUMNS && !limited; j++)
@@ -743,7 +749,7 @@ public class BubblesGameController : MiniGameController
         {
             if (bubble.gameObject.activeSelf)
             {
-                bubble.connected = true;
+                Connect(bubble);
             }
         }
 
@@ -779,6 +785,18 @@ public class BubblesGameController : MiniGameController
             }
         }
 
+    }
+
+    void Connect(BubblesGameBubble bubble)
+    {
+        bubble.connected = true;
+        foreach (BubblesGameBubble neigh in BubbleActiveNeighbors(bubble))
+        {
+            if (!neigh.connected)
+            {
+                Connect(neigh);
+            }
+        }
     }
 
     public void GameOver()

@@ -18,7 +18,7 @@ public class DonutHopPlanet : MonoBehaviour
 
     void Update()
     {
-        Vector3 rotVector = new Vector3(0, rotSpeed, 0);
+        Vector3 rotVector = new Vector3(0, 0, rotSpeed);
         transform.Rotate(rotVector*Time.deltaTime);
     }
 

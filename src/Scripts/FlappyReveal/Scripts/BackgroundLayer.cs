@@ -16,8 +16,8 @@ public class FlappyGameBackgroundLayer : MonoBehaviour
         minX = Camera.main.ScreenToWorldPoint(new Vector3(1, 0, 0)).x;
         t = transform;
         sr = GetComponent<SpriteRenderer>();
-        sr.enabled = false;
         width = sr.bounds.size.x;
+        sr.enabled = false;
     }
 
     public bool BeingShown()

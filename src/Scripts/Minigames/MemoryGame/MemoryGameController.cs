@@ -293,7 +293,7 @@ public class MemoryGameController : MiniGameController
     {
         combo = 0;
         numberOfChances = Mathf.RoundToInt( (numCardsPerRow * numCardsPerColumn) / 2) + 1;
-        chancesLeftText.text = "Chances: " + numberOfChances.ToString();
+        chancesLeftText.text = numberOfChances.ToString();
         isRunning = true;
         base.KeepPlaying();
     }
