@@ -602,11 +602,16 @@ public class BubblesGameController : MiniGameController
     {
 
         bool limited = false;
-        for (int k = ROWS - 1; k - 1 > 6; k--)
+        for (int k = ROWS - 1; k - 1 > 6 && !limited; k--)
         {
             for (int j = 0; j < COLUMNS; j++)
             {
-                limited |= gridBubbles[k - 1][j].gameObject.activeInHierarchy;
+                if (gridBubbles[k - 1][j].gameObject.activeInHierarchy)
+                {
+                    Debug.Log("LIMITED AT ROW: " + k);
+                    limited = true;
+                    break;
+                }
             }
         }
         for (int k = ROWS - 1; k > 0 && !limited; k--)
@@ -615,13 +620,6 @@ public class BubblesGameController : MiniGameController
             {
                 BubblesGameBubble currentBubble = gridBubbles[k][j];
                 BubblesGameBubble previousBubble = gridBubbles[k - 1][j];
-
-                if (k - 1 > 6 && previousBubble.gameObject.activeInHierarchy)
-                {
-                    Debug.Log("LIMITED AT ROW: " + k);
-                    limited = true;
-                    break;
-                }
 
                 currentBubble.SetBubbleType(previousBubble.GetBubbleType());
                 currentBubble.gameObject.SetActive(previousBubble.gameObject.activeInHierarchy);

@@ -1,5 +1,7 @@
 // Stand-in for Unity's ScreenCapture and ImageConversion: nothing is rendered here, so a capture of the screen is a blank
 // texture of the screen's size, and its PNG is that blank (black) picture.
+using System;
+using System.Buffers.Binary;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -19,8 +21,8 @@ namespace UnityEngine
             using (ZLibStream zlib = new ZLibStream(pixels, CompressionLevel.Fastest))
                 zlib.Write(new byte[(1 + tex.width * 3) * tex.height]);
             byte[] header = new byte[13];
-            BigEndian(header, 0, tex.width);
-            BigEndian(header, 4, tex.height);
+            BinaryPrimitives.WriteInt32BigEndian(header, tex.width);
+            BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), tex.height);
             header[8] = 8;
             header[9] = 2;
             MemoryStream png = new MemoryStream();
@@ -34,7 +36,7 @@ namespace UnityEngine
         private static void Chunk(MemoryStream png, string type, byte[] data)
         {
             byte[] chunk = new byte[data.Length + 12];
-            BigEndian(chunk, 0, data.Length);
+            BinaryPrimitives.WriteInt32BigEndian(chunk, data.Length);
             Encoding.ASCII.GetBytes(type).CopyTo(chunk, 4);
             data.CopyTo(chunk, 8);
             uint crc = 0xFFFFFFFF;
@@ -43,13 +45,8 @@ namespace UnityEngine
                 crc ^= chunk[i];
                 for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (0u - (crc & 1)));
             }
-            BigEndian(chunk, chunk.Length - 4, (int)~crc);
+            BinaryPrimitives.WriteUInt32BigEndian(chunk.AsSpan(chunk.Length - 4), ~crc);
             png.Write(chunk);
-        }
-
-        private static void BigEndian(byte[] bytes, int at, int value)
-        {
-            for (int i = 0; i < 4; i++) bytes[at + i] = (byte)(value >> (24 - 8 * i));
         }
     }
 }
