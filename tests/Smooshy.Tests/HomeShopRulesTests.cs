@@ -94,7 +94,7 @@ namespace Smooshy.Tests
         [InlineData(1, 2, -1, true, true)]
         public void AdsKeepToTheirDailyQuota(int gifts, int sleepAds, int daysAgo, bool gift, bool sleepAd)
         {
-            Home(("giftAdCounter", gifts), ("sleepAdCounter", sleepAds), ("dayOfWeek", DateTime.Now.AddDays(daysAgo).DayOfWeek.ToString()), ("isSleeping", "isSleeping"), ("SleepMeter", 50));
+            Home(("giftAdCounter", gifts), ("sleepAdCounter", sleepAds), ("dayOfWeek", DateTime.Now.AddDays(daysAgo).ToString("yyyy-MM-dd")), ("isSleeping", "isSleeping"), ("SleepMeter", 50));
             Assert.Equal(gift, Game.Find("gift").transform.GetChild(0).gameObject.activeSelf);
             Do("tap -1.1 -1.9");
             Assert.Equal(gift, Game.Find("videoForGiftPopUp") != null);

@@ -233,7 +233,7 @@ public class SmooshyMushy : MonoBehaviour {
 
             if (GetIsTapped())
             {
-                if (uiManager && uiManager.GetCurrentMainScreenName() == "HappyScreen" && defaultState != SmooshyState.Tired && defaultState != SmooshyState.TiredSit && defaultState != SmooshyState.Hungry && defaultState != SmooshyState.UnhappyLoop)
+                if (uiManager && uiManager.GetCurrentMainScreenName() == "HappyScreen" && defaultState != SmooshyState.Tired && defaultState != SmooshyState.TiredSit && defaultState != SmooshyState.Hungry && defaultState != SmooshyState.HungrySit && defaultState != SmooshyState.UnhappyLoop && defaultState != SmooshyState.UnhappySit)
                 {
                     SetState(SmooshyState.Happy);
                     isStandingInHappyScreen = true;

@@ -85,7 +85,7 @@ public class MeterManager : MonoBehaviour
 
     private void IncreaseSleepOverTime()
     {
-        if (GetSleepPercentage() < 99)
+        if (GetSleepPercentage() < 100)
         {
             AppManager.instance.GetLevelManager().UpdateXP(1);
             SetSleepPercentage(GetSleepPercentage() + 1);

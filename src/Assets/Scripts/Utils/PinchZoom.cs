@@ -65,7 +65,7 @@ public class PinchZoom : MonoBehaviour
             Ray ray = Camera.main.ScreenPointToRay(new Vector3(touch.position.x, touch.position.y, 10f));
             RaycastHit hit;
 
-            if (Physics.Raycast(ray, out hit) && hit.transform.name == targetObject.transform.name)
+            if (Physics.Raycast(ray, out hit) && targetObject && hit.transform == targetObject.transform)
             {
                 return true;
             }

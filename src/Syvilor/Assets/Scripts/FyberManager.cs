@@ -26,9 +26,9 @@ public class FyberManager : MonoBehaviour
         {
             string dayOfWeekStored = PlayerPrefs.GetString("dayOfWeek");
 
-            if (dayOfWeekStored != DateTime.Now.DayOfWeek.ToString())
+            if (dayOfWeekStored != DateTime.Now.ToString("yyyy-MM-dd"))
             {
-                PlayerPrefs.SetString("dayOfWeek", DateTime.Now.DayOfWeek.ToString());
+                PlayerPrefs.SetString("dayOfWeek", DateTime.Now.ToString("yyyy-MM-dd"));
                 PlayerPrefs.SetInt("giftAdCounter", 0);
                 PlayerPrefs.SetInt("sleepAdCounter", 0);
 
@@ -41,7 +41,7 @@ public class FyberManager : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetString("dayOfWeek", DateTime.Now.DayOfWeek.ToString());
+            PlayerPrefs.SetString("dayOfWeek", DateTime.Now.ToString("yyyy-MM-dd"));
             PlayerPrefs.SetInt("giftAdCounter", 0);
             PlayerPrefs.SetInt("sleepAdCounter", 0);
 

@@ -114,6 +114,7 @@ public class RedeemScreen : MonoBehaviour
     void ShowInvalidText()
     {
         invalidText.gameObject.SetActive(true);
+        CancelInvoke("HideInvalidText");
         Invoke( "HideInvalidText", 2);
     }
 
