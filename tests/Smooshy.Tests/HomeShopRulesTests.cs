@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Smooshy.Tests
 {
-    // The rules issue 4's jobs rest on: level thresholds and rewards, bestie unlocks by level and combo, the daily
+    // The rules the shops' and rewards' jobs rest on: level thresholds and rewards, bestie unlocks by level and combo, the daily
     // challenge's streak, the daily ad quota, the parental lock's answer.
     public class HomeShopRulesTests : HomeWorld
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Smooshy.Tests
 {
-    // Issue 4's jobs in the home, each from its button or event: levels, loot box, costumes, besties, the daily challenge,
+    // The shops' and rewards' jobs in the home, each from its button or event: levels, loot box, costumes, besties, the daily challenge,
     // rewarded ads, the candy shop, redeem codes, GDPR and the out-of-currency pop-ups, notifications, links.
     public class HomeShopTests : HomeWorld
     {

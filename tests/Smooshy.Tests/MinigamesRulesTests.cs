@@ -6,7 +6,7 @@ using Xunit;
 namespace Smooshy.Tests
 {
     // The rules Mushy Jump, Squish-a-Smooshy and Piano rest on.
-    public class MinigamesTwoRulesTests : MinigamesTwoWorld
+    public class MinigamesRulesTests : MinigamesWorld
     {
         [Fact]
         public void MushyJumpPlatformsGetSparserAndTrickierWithHeight()

@@ -9,7 +9,7 @@ using Xunit;
 namespace Smooshy.Tests
 {
     // Mushy Jump, Donut Hop, Squish-a-Smooshy, Taco Toss, Piano and Mushy Maze, each played from its start to its end.
-    public class MinigamesTwoTests : MinigamesTwoWorld
+    public class MinigamesTests : MinigamesWorld
     {
         [Fact]
         public void MushyJumpClimbsUntilThePlayerFallsOffThenReplays()
@@ -150,7 +150,7 @@ namespace Smooshy.Tests
         }
     }
 
-    public abstract class MinigamesTwoWorld : World
+    public abstract class MinigamesWorld : World
     {
         // A game scene loaded after scn_master, with energy enough to replay and a seeded Random.
         protected void Play(string scene, int seed)
