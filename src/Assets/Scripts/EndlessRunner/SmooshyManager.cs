@@ -272,9 +272,9 @@ public class SmooshyManager : MonoBehaviour
     public bool CheckIfSmooshyIsUnlocked(int sID)
     {
         List<int> levelUnlockInfo = AppManager.instance.GetLevelManager().GetSmooshyUnlockInfo(); //smooshy's index in the list is the level that unlocks it
-        int levelEquropassenger = levelUnlockInfo.IndexOf(sID);
+        int unlockLevel = levelUnlockInfo.IndexOf(sID);
 
-        if (levelEquropassenger <= AppManager.instance.GetLevelManager().GetCurrentPlayerLevel() && levelUnlockInfo.Contains(sID))
+        if (unlockLevel <= AppManager.instance.GetLevelManager().GetCurrentPlayerLevel() && levelUnlockInfo.Contains(sID))
         {
             return true; //if the level for that smooshy has been reached
         }
