@@ -303,17 +303,17 @@ public class SmooshyManager : MonoBehaviour
     /// <returns>Number of new smooshys</returns>
     public int GetNumberOfNewSmooshys()
     {
-        int newPassCount = 0;
+        int newSmooshyCount = 0;
         for (int i = 0; i < names.Count; i++)
         {
             if (CheckIfSmooshyIsUnlocked(i) && !CheckIfSmooshyIsOwned(i) && PlayerPrefs.GetInt("SmooshyViewed_" + i) == 0)
             {
-                newPassCount++;
+                newSmooshyCount++;
             }
         }
 
 
-        return newPassCount;
+        return newSmooshyCount;
     }
 
 }
