@@ -251,8 +251,7 @@ public class BestieManager : MonoBehaviour
 
 	public int GetBestieUnlockLevel(int bestID)
 	{
-		int bestieIndex = AppManager.instance.GetLevelManager().GetBestieUnlockInfo().IndexOf(bestID);
-		return bestieIndex;
+		return AppManager.instance.GetLevelManager().GetBestieUnlockInfo().IndexOf(bestID);
 	}
 
 	public void PlaySound()
