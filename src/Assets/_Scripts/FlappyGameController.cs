@@ -105,11 +105,11 @@ public class FlappyGameController : MiniGameController {
         if (!miniGameCompleteScreen.activeInHierarchy && !keepPlayingScreen.activeInHierarchy && !quitScreen.activeInHierarchy) {
             if (isRunning && smooshy.isAlive) {
                 worldSpeedVec.x = worldSpeed * Time.deltaTime;
-                float smooshyZPos = smooshy.transform.position.x;
+                float smooshyXPos = smooshy.transform.position.x;
                 for (int i = 0; i < allObs.Length; i++) {
                     #region Obstacles
                     if (allObs [i].aheadOfSmooshy) {
-                        if (smooshyZPos > allObs [i].transform.position.x) {
+                        if (smooshyXPos > allObs [i].transform.position.x) {
                             allObs [i].aheadOfSmooshy = false;
                             SetScore (score += 1);
                             SetCones (score);
