@@ -35,8 +35,7 @@ public class FlappyGameObstacle : MonoBehaviour {
         if (previousObstacle == null) {
             transform.position = new Vector3 (maxX, 0, 0);
         } else {
-            float num = previousObstacle.transform.position.x + UnityEngine.Random.Range (minDiffHori, maxDiffHori);
-            transform.position = new Vector3 (num, 0, 0);
+            transform.position = new Vector3 (previousObstacle.transform.position.x + UnityEngine.Random.Range (minDiffHori, maxDiffHori), 0, 0);
         }
 
         Vector3 upPoints = up.localPosition;
