@@ -54,8 +54,7 @@ public class FlappyGameSmooshy : MonoBehaviour {
     public void ResetSmooshy () {
         float minX = Camera.main.ScreenToWorldPoint (new Vector3 (0, 0, 0)).x;
         float maxX = -Camera.main.ScreenToWorldPoint (new Vector3 (1, 0, 0)).x;
-        float num = Mathf.Lerp (minX, maxX, 0.075f);
-        transform.position = new Vector3 (num, 0, 0);
+        transform.position = new Vector3 (Mathf.Lerp (minX, maxX, 0.075f), 0, 0);
         transform.rotation = Quaternion.Euler (Vector3.zero);
         spriteRenderer.enabled = true;
         rb.velocity = Vector3.zero;
