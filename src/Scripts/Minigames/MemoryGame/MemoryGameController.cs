@@ -61,8 +61,8 @@ public class MemoryGameController : MiniGameController
                     SetScore(0);
                     SetCones(0);
                     completedLevels = iceCreamCones = 0;
-                    numCardsPerColumn = 2;
-                    numCardsPerRow = 2;
+                    numCardsPerColumn = initialAmountOfColumns;
+                    numCardsPerRow = initialAmountOfRows;
                     StartNewBoard();
                 }
             }
@@ -301,8 +301,8 @@ public class MemoryGameController : MiniGameController
     public override void Restart()
     {
         //! Reset the game board variables
-        numCardsPerColumn = 2;
-        numCardsPerRow = 2;
+        numCardsPerColumn = initialAmountOfColumns;
+        numCardsPerRow = initialAmountOfRows;
         increaseColumns = true;
 
         //! End the board / any leftover boards
