@@ -139,8 +139,7 @@ public class TacoTossGameController : MiniGameController
                     Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
                     RaycastHit hit;
-                    bool checks = Physics.Raycast(ray, out hit);
-                    if (checks == true && hit.transform.tag == "Taco")
+                    if (Physics.Raycast(ray, out hit) && hit.transform.tag == "Taco")
                     {
                         touchTimeStart = Time.time;
                         startPos = touch.position;
