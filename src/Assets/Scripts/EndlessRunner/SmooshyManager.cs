@@ -109,7 +109,7 @@ public class SmooshyManager : MonoBehaviour
         return names[id];
     }
 
-    public string GeSmooshyType(int id)
+    public string GetSmooshyType(int id)
     {
         return smooshyType[id];
     }

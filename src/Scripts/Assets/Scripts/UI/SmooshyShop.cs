@@ -51,7 +51,7 @@ public class SmooshyShop : MonoBehaviour
         BestieManager bestieManager = AppManager.instance.GetBestieManager();
         UIManager uiManager = GameObject.FindGameObjectWithTag("UIManager").GetComponent<UIManager>();
         string item = selectedIsBestie ? "Bestie" : "Smooshy";
-        string currency = selectedIsBestie ? bestieManager.GetBestieType(selectedID) : smooshyManager.GeSmooshyType(selectedID);
+        string currency = selectedIsBestie ? bestieManager.GetBestieType(selectedID) : smooshyManager.GetSmooshyType(selectedID);
         int price = selectedIsBestie ? bestieManager.GetPrice(selectedID) : smooshyManager.GetPrice(selectedID);
         bool unlocked = selectedIsBestie ? bestieManager.CheckIfBestieIsUnlocked(selectedID) : smooshyManager.CheckIfSmooshyIsUnlocked(selectedID);
 
