@@ -232,10 +232,10 @@ public class TacoTossGameController : MiniGameController
             float startLifetime = 3f + (1f - ((leavesPSrate - 2f)/(8f-2f)))*9f;
             leavesMainLeft.startLifetime = leavesMainRight.startLifetime = startLifetime;
 
-            AudioSource windWindLeftAS = GetAvailableWindAS();
-            windWindLeftAS.clip = windClips[UnityEngine.Random.Range(0, windClips.Length)];
-            windWindLeftAS.pitch = UnityEngine.Random.Range(.9f, 1.1f);
-            windWindLeftAS.Play();
+            AudioSource availableWindAS = GetAvailableWindAS();
+            availableWindAS.clip = windClips[UnityEngine.Random.Range(0, windClips.Length)];
+            availableWindAS.pitch = UnityEngine.Random.Range(.9f, 1.1f);
+            availableWindAS.Play();
 
             float meterNum = Mathf.Abs((float)Math.Round(windForce, 1)) * 10f;
             windMeterTxt.text = meterNum.ToString();
