@@ -85,14 +85,14 @@ public class LevelManager : MonoBehaviour
                 PlayerPrefs.SetInt("CurrentXP", currentXP);
 
                 //update ice cream reward
-                int iceCreamReward = PlayerPrefs.GetInt("IceCreamCones");
-                iceCreamReward += this.iceCreamReward[currentLevel];
-                PlayerPrefs.SetInt("IceCreamCones", iceCreamReward);
+                int iceCreamCones = PlayerPrefs.GetInt("IceCreamCones");
+                iceCreamCones += this.iceCreamReward[currentLevel];
+                PlayerPrefs.SetInt("IceCreamCones", iceCreamCones);
 
                 //update candy reward
-                int candyReward = PlayerPrefs.GetInt("Candy");
-                candyReward += this.candyReward[currentLevel];
-                PlayerPrefs.SetInt("Candy", candyReward);
+                int candy = PlayerPrefs.GetInt("Candy");
+                candy += this.candyReward[currentLevel];
+                PlayerPrefs.SetInt("Candy", candy);
 
                 AppManager.instance.GetAnalyticsManager().ReportLevelUp(currentLevel);
             }
